@@ -1,0 +1,79 @@
+using UnityEngine;
+using System.Collections;
+
+public class UIFloatNumber : MonoBehaviour
+{
+    public UnityEngine.UI.Text txtContent;
+    public RectTransform rectTrans;
+    public float moveDelay;
+    public float moveTime = 1;
+    public iTween.EaseType moveEaseType;
+    private float _delay;
+    private Vector3 _orjPos;
+    private Vector3 moveUpVec = new Vector3(0, 100, 0);
+    private Vector3 _outPos = Vector3.zero;
+    private Transform _trans;
+
+    void Awake()
+    {
+        _trans = transform;
+    }
+
+    void Start()
+    {
+
+    }
+
+    public void Show(Vector3 startPos, float delay, string content)
+    {
+        Color color = txtContent.color;
+        color.a = 1;
+        txtContent.color = color;
+        txtContent.text = content;
+        // The position is set before reading localPosition, so the rise of 100 units starts from
+        // startPos.
+        rectTrans.anchoredPosition = startPos;
+        _orjPos = _trans.localPosition;
+        _outPos = _orjPos + moveUpVec;
+
+        Hashtable _tweenArgs = new Hashtable();
+        _tweenArgs.Add("islocal", true);
+        _tweenArgs.Add("position", _outPos);
+        _tweenArgs.Add("delay", delay);
+        _tweenArgs.Add("time", moveTime);
+        _tweenArgs.Add("easetype", moveEaseType);
+        _tweenArgs.Add("oncompletetarget", gameObject);
+        _tweenArgs.Add("oncomplete", "OnMovingCompleted");
+        iTween.MoveTo(gameObject, _tweenArgs);
+
+        Hashtable _tweenAplha = new Hashtable();
+        _tweenAplha.Add("easetype", iTween.EaseType.linear);
+        _tweenAplha.Add("from", 1);
+        _tweenAplha.Add("to", 0);
+        _tweenAplha.Add("delay", 0.3f);
+        // Fading starts at 0.3 s and runs for moveTime-0.4 s, ending 0.1 s before the rise when
+        // there is no move delay. moveTime must stay above 0.4.
+        _tweenAplha.Add("time", moveTime-0.4f); 
+        _tweenAplha.Add("onupdatetarget", gameObject);
+        _tweenAplha.Add("onupdate", "OnFade");
+        iTween.ValueTo(gameObject, _tweenAplha);
+    }
+
+
+    void OnMovingCompleted()
+    {
+        // Returns this object to the manager pool instead of destroying it.
+        TSingletonn<UIFloatNumberManager>.Instance.Despawn(gameObject);
+    }
+
+    void OnFade(float val)
+    {
+        if (txtContent != null)
+        {
+            Color color = txtContent.color;
+            color.a = val;
+            txtContent.color = color;
+        }
+    }
+
+}

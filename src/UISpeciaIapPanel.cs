@@ -1,0 +1,81 @@
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+
+public class UISpeciaIapPanel : WWindow
+{
+    private IapInfo specailIapInfo;
+
+    public Text txtCoin;
+	public Text txtDiamond;
+	public Text txtPrice;
+	public Text txtoldPrice;
+	public Text txtTime;
+
+	// Use this for initialization
+	void Start ()
+	{
+		UIController.controlState = UIControlState.SpecialIap;
+		PlayerData.instance.showSpecailPackage = false;
+		PlayerData.instance.firstShowSpecialIapKey = false;
+
+		// An expired deadline is replaced by a fresh 24 hour window when the panel opens.
+		if((PlayerData.instance.specailPackageTime - DateTime.Now).TotalSeconds < 0)
+		{
+			PlayerData.instance.specailPackageTime = DateTime.Now.AddHours(24);
+		}
+
+        specailIapInfo = IapManager.instance.GetSpecailIapInfo();
+
+        txtCoin.text = specailIapInfo.gold + string.Empty;
+        txtDiamond.text = specailIapInfo.diamond + string.Empty;
+        txtPrice.text = "￥ " + specailIapInfo.price;
+
+        txtoldPrice.text = "￥ " + specailIapInfo.oldPrice;
+	}
+
+	void FixedUpdate()
+	{
+		// Checked every physics step; once the time runs out or the pack is gone, the offer is
+		// hidden and rescheduled.
+		var disT = PlayerData.instance.specailPackageTime - DateTime.Now;
+
+		if (disT.TotalSeconds > 0 && PlayerData.instance.haveSpecailPackage)
+		{
+			// Hours are total hours, so a window over a day shows values like 30 rather than
+			// wrapping.
+			txtTime.text = ((int)disT.TotalHours).ToString().PadLeft(2,'0') + " : " + disT.Minutes.ToString().PadLeft(2,'0') + " : " + disT.Seconds.ToString().PadLeft(2,'0');
+		}
+		else
+		{
+			PlayerData.instance.haveSpecailPackage = false;
+			PlayerData.instance.showSpecailPackage = false;
+			PlayerData.instance.showSpecialIapIcon = false;
+            // Next offer comes 24, 36, 48 or 60 hours later, because Range(0,4) returns 0 to 3.
+            int intervalHour = (UnityEngine.Random.Range(0,4)+2)*12;
+			PlayerData.instance.specailPackageTime = DateTime.Now.AddHours(intervalHour);
+
+            OnSetActiveFalse();
+		}
+	}
+
+	public void OnClose()
+	{
+		SoundManger.instance.PlayClickSound();
+        IapManager.instance.GAPackage(specailIapInfo.id, "Close", "Player");
+        AdManager.instance.ShowInterstitial(PlayerData.instance.noAds, AlneNorAd.PAGE_MAIN, 0, 6, null, null);        
+        OnSetActiveFalse();
+	}
+
+	public void Buy()
+	{
+		SoundManger.instance.PlayClickSound();        
+        IapManager.instance.InPurchasing(specailIapInfo);
+	}
+
+    public void OnSetActiveFalse()
+    {
+        UIController.controlState = UIControlState.Main;
+        OnDestroy();
+    }
+}
