@@ -1,0 +1,109 @@
+// Stand-in for Unity's UI system (UnityEngine.UI controls and UnityEngine.CanvasGroup). Not Unity's code.
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public Material material { get; set; }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount = 1f;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        // Stand-in only: a tap on the button, heard when the button can take it.
+        public bool Click()
+        {
+            if (!interactable || !enabled || !gameObject.activeInHierarchy) return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] private bool m_IsOn;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        // Makes this toggle the chosen one among the Toggles under the same parent.
+        public void Select()
+        {
+            Transform parent = transform.parent;
+            if (parent != null)
+                for (int i = 0; i < parent.childCount; i++)
+                {
+                    Toggle t = parent.GetChild(i).GetComponent<Toggle>();
+                    if (t != null && t != this) t.isOn = false;
+                }
+            isOn = true;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float minValue = 0f, maxValue = 1f;
+        [SerializeField] private float m_Value;
+
+        public float value
+        {
+            get { return m_Value; }
+            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+    }
+}
