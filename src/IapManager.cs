@@ -225,7 +225,7 @@ public class IapManager : MonoBehaviour
         LevelInfo  levelInfo = LevelManager.instance.GetLevelFromGroup((PlayerData.instance.curLevel));
         int needMore = 0;
         
-        if(bestVehcilID== VehicleManager.instance._vehicleInfos.Count + 1)
+        if(bestVehcilID== VehicleManager.instance._vehicleInfos.Count)
         {
             int curLevel = (int)bikeBaseInfo.attrLevel[0];
             VehicleLevelUpInfo info = VehicleManager.instance.GetLevelUpInfo(bestVehcilID,(curLevel+1));
@@ -315,13 +315,14 @@ public class IapManager : MonoBehaviour
     {
         return GetIapInfoFromID(28);
     }
-    public void GAPackage(int packageId, string openOrclose,string type)
+    public void GAPackage(int packageId, string openOrclose,string type = "System")
     {
         Dictionary<string, string> parameters = new Dictionary<string, string>();
         parameters["PackageID"] = packageId + string.Empty;
         parameters["OpenORClose"] = openOrclose;
         parameters["Type"] = type;
-        parameters["Count"] = PlayerData.instance.ADDPayFailedCountWithIapID(packageId) + string.Empty;
+        parameters["Count"] = (openOrclose != "Open" ? PlayerData.instance.ADDPlayerClosePackageCountWithID(packageId)
+            : type == "Player" ? PlayerData.instance.ADDPlayerOpenPackageCountWithID(packageId) : PlayerData.instance.ADDSystemOpenPackageCountWithID(packageId)) + string.Empty;
         AdManager.instance.curAd.OnEvent("Package", parameters);
     }
 

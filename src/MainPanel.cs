@@ -155,6 +155,8 @@ public class MainPanel : MonoBehaviour
         luckyAnimator.enabled = false;
         liuyiAnimator = liuyiObj.GetComponent<Animator>();
         liuyiAnimator.enabled = false;
+        goldAnimator = goldPackageObj.GetComponent<Animator>();
+        christmasAnimator = christmasIapObj.GetComponent<Animator>();
         christmasIapObj.SetActive(false);
         txtChristmasTime.gameObject.SetActive(false);
         goldPackageObj.SetActive(false);
@@ -969,7 +971,7 @@ public class MainPanel : MonoBehaviour
     {
         if (ShowChristmasPanel())
         {
-            string timestr = "20171226";
+            string timestr = DateTime.Now.Year + "1226";
             DateTime dt = DateTime.ParseExact(timestr, "yyyyMMdd", CultureInfo.CurrentCulture);
             TimeSpan ts = dt - DateTime.Now;
 

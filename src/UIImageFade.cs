@@ -35,7 +35,7 @@ public class UIImageFade : MonoBehaviour {
 
     }
 
-    public void Show(float delay)
+    public void Show(float delay = 0f)
     {
         // Already active objects are ignored, so Show cannot restart a fade. Start with a
         // startInvisible image keeps it active, which blocks Show.
@@ -59,7 +59,7 @@ public class UIImageFade : MonoBehaviour {
     /// <summary>
     /// Always fades from full alpha, whatever the current alpha is, then deactivates when done.
     /// </summary>
-    public void Hide(float delay)
+    public void Hide(float delay = 0f)
     {
         Hashtable _tweenShowArg = new Hashtable();
         _tweenShowArg.Add("delay", delay);

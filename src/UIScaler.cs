@@ -102,7 +102,7 @@ public class UIScaler : MonoBehaviour
     /// <summary>
     /// 隐藏
     /// </summary>
-    public void ScaleToSmall(float delay, bool goOutWhenFinished, AlphaTweenType att)
+    public void ScaleToSmall(float delay, bool goOutWhenFinished = false, AlphaTweenType att = AlphaTweenType.None)
     {
         this._delay = delay;
         this._goOutWhenFinished = goOutWhenFinished;

@@ -806,7 +806,7 @@ public class UISettlement : MonoBehaviour
 		tempTBObj.GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText((int)LanguageId.FIRSTPASSNEWBIKE),
 			Language.instance.GetText((int)LanguageId.UNLOCKBRANDNEWBIKENOW),
 			Language.instance.GetText((int)LanguageId.YUNBUTRYITOUT),
-			freeInfo.id,TryFreeBkeState.Show);
+			freeInfo.id,TryFreeBkeState.GiveUp);
 	}
 
 	/*

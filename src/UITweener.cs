@@ -70,7 +70,7 @@ public class UITweener : MonoBehaviour
 	/// <summary>
 	/// Move container out of the screen
 	/// </summary>
-	public void MoveOut(float delay, bool deactivateLater)
+	public void MoveOut(float delay, bool deactivateLater = false)
 	{
 		_deactivateLater = deactivateLater;
 		
@@ -92,7 +92,7 @@ public class UITweener : MonoBehaviour
 	/// </summary>
 	/// <param name="delay">Delay</param>
 	/// <param name="activateFirst">Activate game object before the animation starts</param>
-	public void MoveIn(float delay, bool activateFirst, bool blockButtons)
+	public void MoveIn(float delay, bool activateFirst = true, bool blockButtons = false)
 	{
 		if (activateFirst)
 		{

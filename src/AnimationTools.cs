@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimationTools : MonoBehaviour
+{
+    public void Trigger(string name)
+    {
+        GetComponent<Animator>().SetTrigger(name);
+    }
+}

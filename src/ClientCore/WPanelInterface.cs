@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ClientCore
+{
+    public interface WPanelInterface
+    {
+        GameObject GetGameObject();
+    }
+}
