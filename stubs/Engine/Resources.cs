@@ -135,6 +135,7 @@ namespace UnityEngine
                 case "active": go.self = bool.Parse(value); return;
                 case "tag": go.tag = value; return;
                 case "layer": go.layer = int.Parse(value); return;
+                case "onClick": ((ViewClick)go.AddRaw(typeof(ViewClick))).handler = value; return;
             }
             foreach (var c in go.comps)
             {
@@ -233,6 +234,29 @@ namespace UnityEngine
             var o = (Object)Activator.CreateInstance(t, true);
             o.name = name;
             return o;
+        }
+    }
+
+    // A view's `onClick = Method` or `onClick = Method(int)`: the object's Button calls the first component of
+    // the object or its ancestors that has that method (a button bound to its handler in the editor).
+    class ViewClick : MonoBehaviour
+    {
+        public string handler;
+
+        void Awake() => GetComponent<UI.Button>().onClick.AddListener(Call);
+
+        void Call()
+        {
+            var m = Regex.Match(handler, @"^(\w+)(?:\((-?\d+)\))?$");
+            object[] args = m.Groups[2].Success ? new object[] { int.Parse(m.Groups[2].Value) } : new object[0];
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var c in t.gameObject.comps)
+                {
+                    var method = c.GetType().GetMethod(m.Groups[1].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                        args.Length == 0 ? Type.EmptyTypes : new[] { typeof(int) }, null);
+                    if (method != null) { method.Invoke(c, args); return; }
+                }
+            throw new MissingMethodException(handler);
         }
     }
 
