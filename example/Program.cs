@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// The host: does Unity's part. It sets the data folder (first argument), creates the Entry object,
 /// steps the player loop and reads typed input, one line each:
 ///   call Component Method [numbers]   calls the handler on the first active such component
-///   tap object                        clicks the named object's Button
+///   tap object                        clicks the named object's Button (or Toggle)
 ///   key KeyCode                       presses a key for one frame
 ///   wait seconds                      lets the game run
 ///   show                              prints every active Text with its object path
@@ -64,11 +64,18 @@ public static class Program
                 break;
             case "tap":
                 GameObject target = GameObject.Find(words[1]);
-                if (target == null || target.GetComponent<Button>() == null)
+                if (target != null && target.GetComponent<Button>() != null)
+                {
+                    target.GetComponent<Button>().Click();
+                }
+                else if (target != null && target.GetComponent<Toggle>() != null)
+                {
+                    target.GetComponent<Toggle>().Click();
+                }
+                else
                 {
                     throw new ArgumentException("no button " + words[1]);
                 }
-                target.GetComponent<Button>().Click();
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));

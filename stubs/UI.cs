@@ -17,7 +17,10 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material { get; set; }
+        static readonly Material defaultMaterial = new Material { name = "Default UI Material" };
+        Material m_Material;
+        // Without a material of its own a graphic draws with the shared default one.
+        public Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
@@ -69,6 +72,19 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 onValueChanged.Invoke(value);
             }
+        }
+
+        // Stand-in only: a tap on the toggle, heard when it can take it: among sibling Toggles it becomes the
+        // chosen one, alone it flips.
+        public bool Click()
+        {
+            if (!interactable || !enabled || !gameObject.activeInHierarchy) return false;
+            Transform parent = transform.parent;
+            bool grouped = false;
+            for (int i = 0; parent != null && i < parent.childCount; i++)
+                grouped |= parent.GetChild(i) != transform && parent.GetChild(i).GetComponent<Toggle>() != null;
+            if (grouped) Select(); else isOn = !isOn;
+            return true;
         }
 
         // Makes this toggle the chosen one among the Toggles under the same parent.

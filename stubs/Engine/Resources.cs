@@ -136,6 +136,7 @@ namespace UnityEngine
                 case "tag": go.tag = value; return;
                 case "layer": go.layer = int.Parse(value); return;
                 case "onClick": ((ViewClick)go.AddRaw(typeof(ViewClick))).handler = value; return;
+                case "onValueChanged": var bind = (ViewClick)go.AddRaw(typeof(ViewClick)); bind.handler = value; bind.toggle = true; return;
             }
             foreach (var c in go.comps)
             {
@@ -239,23 +240,30 @@ namespace UnityEngine
 
     // A view's `onClick = Method` or `onClick = Method(int)`: the object's Button calls the first component of
     // the object or its ancestors that has that method (a button bound to its handler in the editor).
+    // `onValueChanged = Method`: the object's Toggle calls it the same way with its new value, or with none.
     class ViewClick : MonoBehaviour
     {
         public string handler;
+        public bool toggle;
 
-        void Awake() => GetComponent<UI.Button>().onClick.AddListener(Call);
+        void Awake()
+        {
+            if (toggle) GetComponent<UI.Toggle>().onValueChanged.AddListener(v => Call(v));
+            else GetComponent<UI.Button>().onClick.AddListener(() => Call(null));
+        }
 
-        void Call()
+        void Call(object value)
         {
             var m = Regex.Match(handler, @"^(\w+)(?:\((-?\d+)\))?$");
-            object[] args = m.Groups[2].Success ? new object[] { int.Parse(m.Groups[2].Value) } : new object[0];
+            object[] args = m.Groups[2].Success ? new object[] { int.Parse(m.Groups[2].Value) } : value != null ? new[] { value } : new object[0];
             for (var t = transform; t != null; t = t.parent)
                 foreach (var c in t.gameObject.comps)
-                {
-                    var method = c.GetType().GetMethod(m.Groups[1].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-                        args.Length == 0 ? Type.EmptyTypes : new[] { typeof(int) }, null);
-                    if (method != null) { method.Invoke(c, args); return; }
-                }
+                    foreach (var a in value == null ? new[] { args } : new[] { args, new object[0] })
+                    {
+                        var method = c.GetType().GetMethod(m.Groups[1].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                            a.Select(x => x.GetType()).ToArray(), null);
+                        if (method != null) { method.Invoke(c, a); return; }
+                    }
             throw new MissingMethodException(handler);
         }
     }
