@@ -443,7 +443,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.SPECAIL_PACKAGE_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.SPECAIL_PACKAGE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
+				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
 				return dateTime;
 			}
 			return System.DateTime.Now;
@@ -489,7 +489,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.FREE_COIN_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.FREE_COIN_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
+				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
 				return dateTime;
 			}
 			return System.DateTime.Now;
@@ -502,7 +502,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.FREE_COIN_INTERVAL_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.FREE_COIN_INTERVAL_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
+				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
 				return dateTime;
 			}
 			return System.DateTime.Now;
@@ -1070,7 +1070,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.Gold_PACKAGE_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.Gold_PACKAGE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
+				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
 				return dateTime;
 			}
 			return System.DateTime.Now;
