@@ -514,6 +514,7 @@ public class IapManager : MonoBehaviour
             PlayerData.instance.muiltplayerGetkey = false;
             PlayerData.instance.hudIsBuyingDiamond = false;
             PlayerData.instance.skipBuyingDiamond = false;
+            PlayerData.instance.skipBuyingGold = false;
 
             if (infoID == 25 || infoID == 26 || infoID == 27)
             {
@@ -859,7 +860,7 @@ public class IapManager : MonoBehaviour
                     
                     }
                 }
-                if (infoID >= 11 && infoID <= 16)
+                if (infoID >= 11 && infoID <= 20)
                 {
                     if (infoID == 11)
                     {
@@ -906,7 +907,7 @@ public class IapManager : MonoBehaviour
                         win.GetGameObject().GetComponent<IapRecommend>().OnSetActiveFalse();
                         PlayerData.instance.isRecommontBuy = false;
                     }
-                    else
+                    else if (infoID <= 16)
                     {
                         IapInfos.instance.NoPromotionIap();
                     }
