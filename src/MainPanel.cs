@@ -766,7 +766,7 @@ public class MainPanel : MonoBehaviour
                 PlayerData.instance.totalCancelPayKey = 0;
             }
         }
-        else if (UIController.controlState != UIControlState.Game)
+        else if (canBuy && UIController.controlState != UIControlState.Game)
         {
             int curHour = DateTime.Now.Hour;
             if(PlayerData.instance.firstShowSpecialIapKey)
@@ -789,7 +789,7 @@ public class MainPanel : MonoBehaviour
                 }
             }
         }
-       
+        ts1 = PlayerData.instance.specailPackageTime - DateTime.Now;
 
         if (PlayerData.instance.showSpecialIapIcon)
         {
