@@ -185,6 +185,7 @@ public class LuckyTurnPanel : MonoBehaviour {
 		GameDataManager.RefreshDrawCount ();
 		LevelManager.instance.CheckForDraw ();
 		_luckyPanel.SetActive (false);
+		ClientCore.TSingleton<ClientCore.UIManagerT>.Singleton.DestroyWindow ("UILucky");
 		
 	}
 	private void GetEndAngle(){

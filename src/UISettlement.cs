@@ -403,11 +403,15 @@ public class UISettlement : MonoBehaviour
 			{
 				nextWin.gameObject.SetActive(true);
 				restartFail.gameObject.SetActive(false);
+				// Counted for the interstitials of GoToNextLevel and Reset.
+				PlayerPrefs.SetInt("SuccessCount",PlayerPrefs.GetInt("SuccessCount",0) + 1);
+				PlayerPrefs.SetInt("FailedCount",0);
 			}
 			else
 			{
 				nextWin.gameObject.SetActive(false);
 				restartFail.gameObject.SetActive(true);
+				PlayerPrefs.SetInt("FailedCount",PlayerPrefs.GetInt("FailedCount",0) + 1);
 			}
 
 			if (GaragePanel.IsTryUseCar)

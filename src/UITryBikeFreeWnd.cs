@@ -119,6 +119,7 @@ public class UITryBikeFreeWnd : WWindow
 				// dismissal of this offer.
 				PlayerData.instance.totalLevelFailedCount = 0;
 				PlayerData.instance.curFailedLevelGroup = 0;
+				PlayerData.instance.BuyFreeBike = false;
 				gameObject.SetActive(false);
             }
         }
@@ -195,6 +196,7 @@ public class UITryBikeFreeWnd : WWindow
         SoundManger.instance.PlayClickSound();
 		PlayerData.instance.totalLevelFailedCount = 0;
 		PlayerData.instance.curFailedLevelGroup = 0;
+		PlayerData.instance.BuyFreeBike = false;
 		OnDestroy ();
 	}
 

@@ -76,7 +76,7 @@ namespace Cubemapper
 		{
 			// extension is used as the search pattern, so it needs wildcard form such as
 			// "*.cubemap". When several files match, the last one wins.
-			string[] files = Directory.GetFiles(path, extension);
+			string[] files = Directory.GetFiles(path, extension, SearchOption.AllDirectories);
 			string result = null;
 
 			foreach (string s in files)
