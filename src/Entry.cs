@@ -62,6 +62,8 @@ public class Entry : MonoBehaviour
         Instantiate(Resources.Load<GameObject>("UI/EffectCamera"));
         Instantiate(Resources.Load<GameObject>("UI/MainPanel"));
         UIController.instance.garage = Instantiate(Resources.Load<GameObject>("UI/GaragePanel"));
+        // the menu shows the bike in use; the garage replaces this model as the player browses
+        VehicleManager.instance.LoadPreviewModel(VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curUseVehicle), new Vector3(0, 120, 0));
         if (openGarage)
         {
             PlayerData.instance.enterGarage = false;

@@ -2,12 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The garage's header: balances, unlock keys and the glove in use.
+/// The garage's header: unlock keys and the glove in use (the menu's top bar shows the balances).
 /// </summary>
 public class GarageInfos : MonoBehaviour
 {
-    public Text txtGold;
-    public Text txtDiamond;
     public Text txtKey;
     public Text txtGlove;
 
@@ -18,8 +16,6 @@ public class GarageInfos : MonoBehaviour
 
     public void RefreshGarageInfos()
     {
-        txtGold.text = PlayerData.instance.gold + string.Empty;
-        txtDiamond.text = PlayerData.instance.diamond + string.Empty;
         txtKey.text = PlayerData.instance.unlockMotorKey + string.Empty;
         txtGlove.text = GloveManager.instance.GetGloveInfo(PlayerData.instance.curUseGlove).name;
     }
