@@ -5,20 +5,18 @@ using UnityEngine.UI;
 /// The gold package sized to what the next bike needs ("GoldPackageIapPanel"), on offer until
 /// PlayerData.goldPackageTime.
 /// </summary>
-public class IapGoldPackage : WWindow
+public class IapGoldPackage : IapRecommend
 {
-    public Text txtCoin;
-    public Text txtDiamond;
-    public Text txtPrice;
-    public Text txtoldPrice;
     public Text txtTime;
 
-    private IapInfo _info;
-
-    void Start()
+    protected override IapInfo GetIapInfo()
     {
-        _info = IapManager.instance.GetGoldPackageIapInfo();
-        IapPackageTexts.Show(_info, txtCoin, txtDiamond, txtPrice, txtoldPrice);
+        return IapManager.instance.GetGoldPackageIapInfo();
+    }
+
+    protected override void SetBuyFlag()
+    {
+        PlayerData.instance.isGoldPackageBuy = true;
     }
 
     void FixedUpdate()
@@ -32,23 +30,5 @@ public class IapGoldPackage : WWindow
         {
             txtTime.text = "00 : 00 : 00";
         }
-    }
-
-    public void Buy()
-    {
-        SoundManger.instance.PlayClickSound();
-        PlayerData.instance.isGoldPackageBuy = true;
-        IapManager.instance.InPurchasing(_info);
-    }
-
-    public void OnClose()
-    {
-        IapPackageTexts.Close(_info);
-        OnDestroy();
-    }
-
-    public void OnSetActiveFalse()
-    {
-        OnDestroy();
     }
 }

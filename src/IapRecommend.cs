@@ -1,7 +1,8 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// The promotion pack offered after repeated failures ("RecommenIapPanel").
+/// The promotion pack offered after repeated failures ("RecommenIapPanel"). The other pack windows
+/// of this kind derive from it with their own pack and purchase flag.
 /// </summary>
 public class IapRecommend : WWindow
 {
@@ -10,51 +11,47 @@ public class IapRecommend : WWindow
     public Text txtPrice;
     public Text txtoldPrice;
 
-    private IapInfo _info;
+    protected IapInfo _info;
+
+    protected virtual IapInfo GetIapInfo()
+    {
+        return IapManager.instance.GetPromotionIapInfo();
+    }
+
+    /// <summary>
+    /// Tells IapManager.InPurchasCallBack which window the purchase came from.
+    /// </summary>
+    protected virtual void SetBuyFlag()
+    {
+        PlayerData.instance.isRecommontBuy = true;
+    }
 
     void Start()
     {
-        _info = IapManager.instance.GetPromotionIapInfo();
-        IapPackageTexts.Show(_info, txtCoin, txtDiamond, txtPrice, txtoldPrice);
+        _info = GetIapInfo();
+        txtCoin.text = _info.gold + string.Empty;
+        txtDiamond.text = _info.diamond + string.Empty;
+        txtPrice.text = "￥ " + _info.price;
+        txtoldPrice.text = "￥ " + _info.oldPrice;
     }
 
     public void Buy()
     {
         SoundManger.instance.PlayClickSound();
-        PlayerData.instance.isRecommontBuy = true;
+        SetBuyFlag();
         IapManager.instance.InPurchasing(_info);
     }
 
     public void OnClose()
     {
-        IapPackageTexts.Close(_info);
+        SoundManger.instance.PlayClickSound();
+        IapManager.instance.GAPackage(_info.id, "Close", "Player");
+        AdManager.instance.ShowInterstitial(PlayerData.instance.noAds, AlneNorAd.PAGE_MAIN, 0, 6, null, null);
         OnDestroy();
     }
 
     public void OnSetActiveFalse()
     {
         OnDestroy();
-    }
-}
-
-/// <summary>
-/// What the pack windows share: the texts of a pack, and the close that reports it and may show an
-/// interstitial.
-/// </summary>
-public static class IapPackageTexts
-{
-    public static void Show(IapInfo info, Text txtCoin, Text txtDiamond, Text txtPrice, Text txtoldPrice)
-    {
-        txtCoin.text = info.gold + string.Empty;
-        txtDiamond.text = info.diamond + string.Empty;
-        txtPrice.text = "￥ " + info.price;
-        txtoldPrice.text = "￥ " + info.oldPrice;
-    }
-
-    public static void Close(IapInfo info)
-    {
-        SoundManger.instance.PlayClickSound();
-        IapManager.instance.GAPackage(info.id, "Close", "Player");
-        AdManager.instance.ShowInterstitial(PlayerData.instance.noAds, AlneNorAd.PAGE_MAIN, 0, 6, null, null);
     }
 }
