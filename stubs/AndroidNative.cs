@@ -15,11 +15,9 @@ public class AndroidNotificationBuilder
 {
     public AndroidNotificationBuilder(int id, string title, string message, int time)
     {
-        Id = id; Title = title; Message = message; Time = time;
+        Id = id; Time = time;
     }
     public int Id { get; private set; }
-    public string Title { get; private set; }
-    public string Message { get; private set; }
     public int Time { get; private set; }   // seconds from now
 }
 
@@ -39,7 +37,7 @@ public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNot
     }
 }
 
-public enum BillingResponse { Ok = 0, UserCancelled = 1, ServiceUnavailable = 2, BillingUnavailable = 3, ItemUnavailable = 4, DeveloperError = 5, Error = 6, ItemAlreadyOwned = 7, ItemNotOwned = 8 }
+public enum BillingResponse { Ok = 0, UserCancelled = 1, ItemAlreadyOwned = 7, ItemNotOwned = 8 }
 
 public class GooglePurchaseTemplate
 {

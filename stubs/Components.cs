@@ -5,62 +5,40 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        public string name;
         public float normalizedTime;
-        public bool IsName(string n) { return name == n; }
     }
 
     // A state here lasts one second: normalizedTime counts seconds since the state (re)started.
     public class Animator : Behaviour
     {
         public List<string> triggers = new List<string>();
-        public string state = "";
         public float normalizedTime;
-        private readonly Dictionary<string, object> _params = new Dictionary<string, object>();
 
         void OnEnable() { normalizedTime = 0; }
         void Update() { normalizedTime += Time.deltaTime; }
 
         public void SetTrigger(string name) { triggers.Add(name); normalizedTime = 0; }
-        public void ResetTrigger(string name) { }   // triggers fire at once here, none is left pending
-        public void SetBool(string name, bool value) { _params[name] = value; }
-        public bool GetBool(string name) { object v; return _params.TryGetValue(name, out v) && (bool)v; }
-        public void SetInteger(string name, int value) { _params[name] = value; }
-        public void SetFloat(string name, float value) { _params[name] = value; }
-        public void Play(string name) { state = name; normalizedTime = 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            return new AnimatorStateInfo { name = state, normalizedTime = normalizedTime };
+            return new AnimatorStateInfo { normalizedTime = normalizedTime };
         }
     }
 
-    // A clip here lasts one second.
+    // Records the clip last played ("" for the default clip).
     public class Animation : Behaviour
     {
-        public string clipName = "";
-        private float _left;
-
-        void Update() { if (_left > 0) _left -= Time.deltaTime; }
-
-        public bool isPlaying { get { return _left > 0; } }
-        public bool IsPlaying(string name) { return isPlaying && clipName == name; }
-        public void Play() { _left = 1f; }
-        public void Play(string name) { clipName = name; _left = 1f; }
-        public void Stop() { _left = 0; }
+        public string played;
+        public void Play() { played = ""; }
+        public void Play(string name) { played = name; }
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public bool loop, mute;
-        public float volume = 1f;
+        public bool loop;
         public bool isPlaying { get; private set; }
-        public List<AudioClip> oneShots = new List<AudioClip>();
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
     }
 
     public class ReflectionProbe : Behaviour
@@ -88,7 +66,7 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum ReflectionProbeMode { Baked, Realtime, Custom }
-    public enum ReflectionProbeRefreshMode { OnAwake, EveryFrame, ViaScripting }
-    public enum ReflectionProbeTimeSlicingMode { AllFacesAtOnce, IndividualFaces, NoTimeSlicing }
+    public enum ReflectionProbeRefreshMode { }
+    public enum ReflectionProbeTimeSlicingMode { }
     public enum ReflectionProbeClearFlags { Skybox = 1, SolidColor = 2 }
 }

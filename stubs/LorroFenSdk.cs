@@ -58,16 +58,13 @@ public class LorroFenSdk
     // What was asked of the SDK: event and tracking calls, with the event's data at the same index.
     public List<string> Events = new List<string>();
     public List<Dictionary<string, string>> EventData = new List<Dictionary<string, string>>();
-    public string BannerScene, NativePage, Toast;
-    public bool BannerShown, NativeShown;
-    public string[] Notification;
 
     internal void Record(string e, Dictionary<string, string> data = null) { Events.Add(e); EventData.Add(data); }
 
-    public void ShowBanner(int top, string scene) { BannerShown = true; BannerScene = scene; }
-    public void HideBanner() { BannerShown = false; }
-    public void ShowNative(float width, float height, float x, float y, string page) { NativeShown = true; NativePage = page; }
-    public void HideNative() { NativeShown = false; }
+    public void ShowBanner(int top, string scene) { }
+    public void HideBanner() { }
+    public void ShowNative(float width, float height, float x, float y, string page) { }
+    public void HideNative() { }
     public bool JudgeSwitch() { return true; }
     public bool HasInterstitial(string page) { return InterstitialReady; }
     public bool HasVideo(string page) { return VideoReady; }
@@ -84,11 +81,11 @@ public class LorroFenSdk
     public void TrackEvent(string id) { Record("TrackEvent:" + id); }
     public void TrackEventOne(string id, bool once) { Record("TrackEventOne:" + id); }
     public void Buy(string item, int count, double price) { Record("Buy:" + item + ":" + count + ":" + price); }
-    public void SetNotificationText(string title, string text, string ticker) { Notification = new[] { title, text, ticker }; }
+    public void SetNotificationText(string title, string text, string ticker) { }
     public bool IsTestEvn() { return TestEnv; }
     public void FinishLevel(string id) { Record("FinishLevel:" + id); }
     public void FailLevel(string id) { Record("FailLevel:" + id); }
     public void StartLevel(string id) { Record("StartLevel:" + id); }
-    public void ShowToast(string toast) { Toast = toast; Record("ShowToast:" + toast); }
+    public void ShowToast(string toast) { Record("ShowToast:" + toast); }
     public int GetPpi() { return 320; }
 }

@@ -6,13 +6,10 @@ namespace Phoenix
 {
     public class GameObjectCache
     {
-        public string name;
         private readonly Stack<GameObject> _free = new Stack<GameObject>();
         private GameObject _template;
 
-        public GameObjectCache(string name, bool b) { this.name = name; }
-
-        public int Count { get { return _free.Count; } }
+        public GameObjectCache(string name, bool b) { }
 
         // Deactivates and keeps the object; the first one added is also the template for Fetch.
         public void Add(GameObject go)

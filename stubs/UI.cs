@@ -6,8 +6,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -18,22 +16,19 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public bool raycastTarget = true;
         static readonly Material defaultMaterial = new Material { name = "Default UI Material" };
-        Material m_Material;
-        // Without a material of its own a graphic draws with the shared default one.
-        public Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
+        // A graphic draws with the shared default material.
+        public Material material => defaultMaterial;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount = 1f;
     }
 
     public class Selectable : MonoBehaviour
@@ -120,6 +115,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+        public float horizontalNormalizedPosition;
     }
 }

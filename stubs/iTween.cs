@@ -9,13 +9,9 @@ public class iTween : MonoBehaviour
     public enum EaseType
     {
         linear,
-        easeInQuad, easeOutQuad, easeInOutQuad,
-        easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart,
-        easeInSine, easeOutSine, easeInOutSine,
-        easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc,
-        easeInBack, easeOutBack, easeInOutBack,
+        easeInSine, easeInOutSine,
+        easeOutExpo,
+        easeOutCirc,
     }
 
     public string type;          // "move", "scale" or "value"
@@ -145,13 +141,9 @@ public class iTween : MonoBehaviour
         string n = type.ToString();
         if (n == "linear") return t;
         Func<float, float> ein;
-        if (n.EndsWith("Quad")) ein = x => x * x;
-        else if (n.EndsWith("Cubic")) ein = x => x * x * x;
-        else if (n.EndsWith("Quart")) ein = x => x * x * x * x;
-        else if (n.EndsWith("Sine")) ein = x => 1f - Mathf.Cos(x * Mathf.PI / 2f);
+        if (n.EndsWith("Sine")) ein = x => 1f - Mathf.Cos(x * Mathf.PI / 2f);
         else if (n.EndsWith("Expo")) ein = x => (MathF.Pow(2f, 10f * x) - 1f) / 1023f;
-        else if (n.EndsWith("Circ")) ein = x => 1f - Mathf.Sqrt(1f - x * x);
-        else ein = x => x * x * (2.70158f * x - 1.70158f);   // Back
+        else ein = x => 1f - Mathf.Sqrt(1f - x * x);   // Circ
         if (n.StartsWith("easeInOut")) return t < 0.5f ? ein(2f * t) / 2f : 1f - ein(2f - 2f * t) / 2f;
         if (n.StartsWith("easeOut")) return 1f - ein(1f - t);
         return ein(t);

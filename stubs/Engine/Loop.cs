@@ -136,8 +136,7 @@ namespace UnityEngine
         public static void Step()
         {
             float dt = FixedStep;
-            Time.unscaledDeltaTime = dt;
-            Time.deltaTime = Time.fixedDeltaTime = dt * Time.timeScale;
+            Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += dt;
             Time.frameCount++;
@@ -183,7 +182,7 @@ namespace UnityEngine
             foreach (var go in objects) go.gone = true;
             foreach (var c in components) c.gone = true;
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); Errors.Clear();
-            Time.time = Time.deltaTime = Time.fixedDeltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
             Time.timeScale = 1; Time.frameCount = 0;
             Input.Clear();
             SceneManager.Clear();
@@ -195,8 +194,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
@@ -205,10 +202,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
     public static class Input
@@ -216,8 +210,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static void PressKey(KeyCode key) => pressed.Add(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => down.Contains(key);
         internal static void NextFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }
         internal static void Clear() { pressed.Clear(); down.Clear(); }
     }
@@ -226,16 +218,13 @@ namespace UnityEngine
     {
         public static bool Echo;
         public static void Log(object message) { if (Echo) Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { if (Echo) Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     public static class Application
     {
         static string dataPath;
         public static List<string> OpenedUrls = new List<string>();
-        public static int QuitCount;
         public static bool isPlaying => true;
         public static string persistentDataPath
         {
@@ -248,7 +237,6 @@ namespace UnityEngine
             set { dataPath = value; System.IO.Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
         }
         public static void OpenURL(string url) => OpenedUrls.Add(url);
-        public static void Quit() => QuitCount++;
     }
 }
 
@@ -256,12 +244,11 @@ namespace UnityEngine.SceneManagement
 {
     using UnityEngine.Events;
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => !string.IsNullOrEmpty(name) && name == SceneManager.active;
     }
 
     public static class SceneManager

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool gone, going;
 
         public string name { get => this is Component c && c.host != null ? c.host.objName : objName; set { if (this is Component c && c.host != null) c.host.objName = value; else objName = value; } }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && gone;
         public override int GetHashCode() => id;
@@ -26,17 +25,13 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (!Dead(obj) && !obj.going) EngineLoop.QueueDestroy(obj, Time.time + t); }
-        public static void DestroyImmediate(Object obj) { if (!Dead(obj)) EngineLoop.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.kept = true;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
@@ -58,7 +53,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> comps = new List<Component>();
         internal RectTransform tr;
-        internal bool self = true, kept, asset, declared, placeholder;
+        internal bool self = true, kept, asset, declared;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
@@ -74,7 +69,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => self;
         public bool activeInHierarchy => self && !asset && !gone && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
 
@@ -106,7 +100,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.gone) return t; return default; }
         public Component GetComponent(Type type) => comps.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.gone);
-        public Component GetComponent(string type) => comps.FirstOrDefault(c => (c.GetType().Name == type || c.GetType().FullName == type) && !c.gone);
         public T[] GetComponents<T>() => comps.Where(c => !c.gone).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -150,8 +143,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -161,11 +152,7 @@ namespace UnityEngine
 
         public GameObject gameObject => host;
         public Transform transform => host.tr;
-        public string tag { get => host.tag; set => host.tag = value; }
-        public bool CompareTag(string t) => host.tag == t;
         public T GetComponent<T>() => host.GetComponent<T>();
-        public Component GetComponent(Type type) => host.GetComponent(type);
-        public Component GetComponent(string type) => host.GetComponent(type);
         public T[] GetComponents<T>() => host.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => host.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => host.GetComponentsInChildren<T>(includeInactive);
@@ -188,7 +175,6 @@ namespace UnityEngine
             }
         }
         internal void SetEnabledRaw(bool value) => on = value;
-        public bool isActiveAndEnabled => on && host != null && host.activeInHierarchy;
     }
 
     public class YieldInstruction { }
@@ -197,7 +183,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator first;
         internal bool done;
         internal int afterFrame;
         internal float until = float.NegativeInfinity;
@@ -209,28 +194,18 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!host.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!"); return null; }
-            var co = new Coroutine { owner = this, first = routine };
+            var co = new Coroutine { owner = this };
             co.stack.Push(routine);
             EngineLoop.coroutines.Add(co);
             EngineLoop.Resume(co);
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in EngineLoop.coroutines) if (c.owner == (object)this && c.first == routine) c.done = true; }
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) => EngineLoop.invokes.Add(new EngineLoop.Inv { mb = this, method = methodName, due = Time.time + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.invokes.Add(new EngineLoop.Inv { mb = this, method = methodName, due = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() { foreach (var i in EngineLoop.invokes) if (i.mb == (object)this) i.cancelled = true; }
         public void CancelInvoke(string methodName) { foreach (var i in EngineLoop.invokes) if (i.mb == (object)this && i.method == methodName) i.cancelled = true; }
-        public bool IsInvoking(string methodName) => EngineLoop.invokes.Any(i => i.mb == (object)this && i.method == methodName && !i.cancelled);
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

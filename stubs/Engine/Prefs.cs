@@ -62,7 +62,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(Inv));
         public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", Inv));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save() => File.WriteAllLines(FilePath, Data.Select(kv => Escape(kv.Key) + "\t" + kv.Value.Item1 + "\t" + Escape(kv.Value.Item2)));
     }
@@ -73,16 +72,12 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     // Runtime listeners, called in the order added; a listener's exception is reported and the rest still run.
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
-        public void RemoveAllListeners() => listeners.Clear();
         protected void Add(Delegate d) => listeners.Add(d);
-        protected void Remove(Delegate d) { int i = listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
         protected void Each(Action<Delegate> call) { foreach (var d in listeners.ToList()) UnityEngine.EngineLoop.Guard(() => call(d)); }
     }
 
@@ -90,7 +85,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() => Each(d => ((UnityAction)d)());
     }
 
@@ -98,7 +92,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => Each(d => ((UnityAction<T0>)d)(arg0));
     }
 }

@@ -13,13 +13,10 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Cubemap : Texture { }
-    public class AudioClip : Object { }
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
     }
@@ -31,13 +28,11 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static string root;
         static readonly Dictionary<string, GameObject> views = new Dictionary<string, GameObject>();
-        public static string Root { get => root ?? Path.Combine(AppContext.BaseDirectory, "Resources"); set { root = value; views.Clear(); } }
+        public static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static void ClearCache() => views.Clear();
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
             string file = Path.Combine(Root, path);
@@ -217,7 +212,7 @@ namespace UnityEngine
             if (found == null)
             {
                 if (t.IsAbstract) return null;
-                found = new GameObject(name) { placeholder = true };
+                found = new GameObject(name);
                 found.tr.SetParent(c.host.tr, false);
             }
             if (isGo) return found;
@@ -274,7 +269,7 @@ namespace UnityEngine
         static readonly HashSet<Type> engine = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform), typeof(object) };
         internal static bool EngineType(Type t) => t == null || engine.Contains(t);
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.host;
@@ -288,7 +283,6 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             var root = Copy(srcGo, map);
             foreach (var kv in map) if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
-            if (parent != null) root.tr.SetParent(parent, false);
             if (root.activeInHierarchy) EngineLoop.Activate(root);
             return map[original];
         }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): transforms with a real parent/child hierarchy. Not Unity's code.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -40,14 +39,7 @@ namespace UnityEngine
             return t;
         }
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
-        }
 
         public Vector3 localPosition { get => pos; set => pos = value; }
         public Quaternion localRotation { get => rot; set => rot = value; }
@@ -63,7 +55,7 @@ namespace UnityEngine
             get => parentT == null ? rot : parentT.rotation * rot;
             set => rot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale);
 
         internal Vector3 InverseTransformPoint(Vector3 p)
@@ -75,7 +67,6 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.Self ? rotation * translation : translation;
-        public void Rotate(Vector3 eulers) => rot = rot * Quaternion.Euler(eulers);
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
             if (relativeTo == Space.Self) rot = rot * Quaternion.AngleAxis(angle, axis);
