@@ -26,7 +26,7 @@ public static class Program
         Application.persistentDataPath = args.Length > 0 ? args[0]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".motorace");
         new GameObject("Entry").AddComponent<Entry>();
-        EngineLoop.Run(0.5f);
+        EngineLoop.Run(1f);
         string line;
         while ((line = Console.ReadLine()) != null)
         {

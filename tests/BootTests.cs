@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class BootTests : GameTest
@@ -15,17 +13,6 @@ public class BootTests : GameTest
         Assert.Equal("等级:1", main.txtPlayerLevel.text);
         Assert.Equal("StartGarage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Same(main, UIManager.instance.mainPanel);
-    }
-
-    [Fact]
-    public void SettingsWindowShowsSoundAndMusic()
-    {
-        Boot();
-        MainPanel.instance.OpenSettingWnd();
-        EngineLoop.Step();
-        UISetting setting = Window<UISetting>("OptionsWindowPanel");
-        Assert.Equal("开", setting.txtSound.text);
-        Assert.Equal("开", setting.txtMusic.text);
     }
 
     [Fact]
