@@ -1,3 +1,4 @@
+using UnityEngine;
 using System.Collections.Generic;
 
 public class PlayerExpInfo {
@@ -47,8 +48,7 @@ public class PlayerExpManager {
 			return 1f;
 		}
 		int start = cur == null ? 0 : cur.exp;
-		float value = (float)(PlayerData.instance.playerExp - start) / (next.exp - start);
-		return value < 0f ? 0f : (value > 1f ? 1f : value);
+		return Mathf.Clamp01((float)(PlayerData.instance.playerExp - start) / (next.exp - start));
 	}
 
 	public PlayerExpInfo GetPlayerExpInfoWithLevel(int level){

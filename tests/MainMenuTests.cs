@@ -44,6 +44,16 @@ public class MainMenuTests : GameTest
         finally { Environment.SetEnvironmentVariable("TZ", zone); TimeZoneInfo.ClearCachedData(); }
     }
 
+    // The career panel's level nodes, opened with bike 1 in use.
+    static LevelNode[] CareerNodesWithBikeOne(PlayerData data)
+    {
+        data.Buy(VehicleManager.instance.GetVehicleInfo(1));
+        Main.OpenGameMode();
+        Main.OpenGameCareer();
+        Steps(30);
+        return Main.levelPanel.GetComponentsInChildren<LevelNode>();
+    }
+
     static void Steps(int n = 5)
     {
         for (int i = 0; i < n; i++)
@@ -304,11 +314,7 @@ public class MainMenuTests : GameTest
     {
         PlayerData data = Player(26);
         Boot();
-        data.Buy(VehicleManager.instance.GetVehicleInfo(1));
-        Main.OpenGameMode();
-        Main.OpenGameCareer();
-        Steps(30);
-        LevelNode[] nodes = Main.levelPanel.GetComponentsInChildren<LevelNode>();
+        LevelNode[] nodes = CareerNodesWithBikeOne(data);
         nodes[25].GetComponent<Button>().Click();
         Steps();
         UILevelDifficlty window = Window<UILevelDifficlty>("UILevelDifficlty");
@@ -421,11 +427,7 @@ public class MainMenuTests : GameTest
         PlayerData data = Player(8);
         data.showUIdiff = false;
         Boot();
-        data.Buy(VehicleManager.instance.GetVehicleInfo(1));
-        Main.OpenGameMode();
-        Main.OpenGameCareer();
-        Steps(30);
-        LevelNode[] nodes = Main.levelPanel.GetComponentsInChildren<LevelNode>();
+        LevelNode[] nodes = CareerNodesWithBikeOne(data);
         Assert.True(nodes[8].lockObj.activeSelf && nodes[7].curMark.activeSelf && !nodes[7].lockObj.activeSelf);
         nodes[8].GetComponent<Button>().Click();
         Steps();
