@@ -185,6 +185,7 @@ public class LuckyTurnPanel : MonoBehaviour {
 		GameDataManager.RefreshDrawCount ();
 		LevelManager.instance.CheckForDraw ();
 		_luckyPanel.SetActive (false);
+		MainPanel.instance.CloseLuckyPanel ();
 		ClientCore.TSingleton<ClientCore.UIManagerT>.Singleton.DestroyWindow ("UILucky");
 		
 	}

@@ -9,15 +9,22 @@ namespace UnityEngine
     }
 
     // A state here lasts one second: normalizedTime counts seconds since the state (re)started.
+    // A view names in inactiveAfter the trigger whose clip ends with the object inactive.
     public class Animator : Behaviour
     {
         public List<string> triggers = new List<string>();
         public float normalizedTime;
+        public string inactiveAfter;
+        string playing;
 
-        void OnEnable() { normalizedTime = 0; }
-        void Update() { normalizedTime += Time.deltaTime; }
+        void OnEnable() { normalizedTime = 0; playing = null; }
+        void Update()
+        {
+            normalizedTime += Time.deltaTime;
+            if (playing != null && playing == inactiveAfter && normalizedTime >= 1) gameObject.SetActive(false);
+        }
 
-        public void SetTrigger(string name) { triggers.Add(name); normalizedTime = 0; }
+        public void SetTrigger(string name) { triggers.Add(name); normalizedTime = 0; playing = name; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             return new AnimatorStateInfo { normalizedTime = normalizedTime };

@@ -182,6 +182,7 @@ public class DailyLuckyAdsTests : GameTest
         Assert.Equal(1800, PlayerData.instance.gold);
         Assert.Equal(2, GameDataManager.IsHaveDrawCount());
         Assert.Null(Window<LuckyTurnPanel>("UILucky"));
+        Assert.False(MainPanel.instance.backGround.isActive);
     }
 
     [Fact]

@@ -331,13 +331,18 @@ public class GarageTests : GameTest
         Assert.True(g.unlockSound.isPlaying);
         g.OnNext();
 
-        MainPanel.instance.BackToMain();
-        g.BackToMain();
-        EngineLoop.Run(1f);
+        // the back button runs the menu's and the garage's BackToMain; the "Hide" clip ends with the garage off
+        Assert.True(MainPanel.instance.BtnBack.Click());
+        EngineLoop.Run(1.1f);
         Assert.Equal(UIControlState.Main, UIController.controlState);
-        Assert.Contains("Hide", g.GetComponent<Animator>().triggers);
+        Assert.False(g.gameObject.activeSelf);
         Assert.False(g.topPanel.gameObject.activeSelf);
         Assert.Equal("Motor3", Data.curPreviewMotor.name);
+        Assert.True(MainPanel.instance.BtnGarage.Click());
+        EngineLoop.Run(1f);
+        g = GaragePanel.instance;
+        Assert.True(g.gameObject.activeInHierarchy);
+        Assert.Equal("猎鹰", g.txtName.text);
 
         g.BackToEntryScene();
         EngineLoop.Run(1f);

@@ -235,6 +235,8 @@ namespace UnityEngine
 
     // A view's `onClick = Method` or `onClick = Method(int)`: the object's Button calls the first component of
     // the object or its ancestors that has that method (a button bound to its handler in the editor).
+    // `Component.Method` calls it on the first component of that name in the scene, active or not, and a
+    // comma-separated list calls each handler in turn.
     // `onValueChanged = Method`: the object's Toggle calls it the same way with its new value, or with none.
     class ViewClick : MonoBehaviour
     {
@@ -249,17 +251,29 @@ namespace UnityEngine
 
         void Call(object value)
         {
-            var m = Regex.Match(handler, @"^(\w+)(?:\((-?\d+)\))?$");
-            object[] args = m.Groups[2].Success ? new object[] { int.Parse(m.Groups[2].Value) } : value != null ? new[] { value } : new object[0];
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.comps)
-                    foreach (var a in value == null ? new[] { args } : new[] { args, new object[0] })
-                    {
-                        var method = c.GetType().GetMethod(m.Groups[1].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-                            a.Select(x => x.GetType()).ToArray(), null);
-                        if (method != null) { method.Invoke(c, a); return; }
-                    }
-            throw new MissingMethodException(handler);
+            foreach (var h in handler.Split(',')) Call(h.Trim(), value);
+        }
+
+        void Call(string one, object value)
+        {
+            var m = Regex.Match(one, @"^(?:(\w+)\.)?(\w+)(?:\((-?\d+)\))?$");
+            object[] args = m.Groups[3].Success ? new object[] { int.Parse(m.Groups[3].Value) } : value != null ? new[] { value } : new object[0];
+            var targets = m.Groups[1].Success
+                ? EngineLoop.objects.SelectMany(g => g.comps).Where(c => c.GetType().Name == m.Groups[1].Value).Take(1)
+                : Ancestors().SelectMany(g => g.comps);
+            foreach (var c in targets.ToList())
+                foreach (var a in value == null ? new[] { args } : new[] { args, new object[0] })
+                {
+                    var method = c.GetType().GetMethod(m.Groups[2].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                        a.Select(x => x.GetType()).ToArray(), null);
+                    if (method != null) { method.Invoke(c, a); return; }
+                }
+            throw new MissingMethodException(one);
+        }
+
+        IEnumerable<GameObject> Ancestors()
+        {
+            for (var t = transform; t != null; t = t.parent) yield return t.gameObject;
         }
     }
 
