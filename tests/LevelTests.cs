@@ -44,21 +44,22 @@ public class LevelTests : GameTest
     [Fact]
     public void CareerWinPaysFirstClearExperienceAndLevelUp()
     {
-        UISettlement s = Play(1);
+        Data.curLevel = 5;
+        UISettlement s = Play(5);
         s.Show(true, 0, 3.456f, 60, 12, 4, 2, 2000);
-        // stats from the coefficients 20/15/10/12 on 3.46 km; first clear 1200 gold and 1 diamond
+        // stats from the coefficients 20/15/10/12 on 3.46 km; group 5's first clear 2000 gold and 1 diamond
         Assert.Equal("69", s.txtDisGold.text);
-        Assert.Equal("1513", s.txtTotalGold.text);
-        Assert.Equal(2513, Data.gold);
+        Assert.Equal("2313", s.txtTotalGold.text);
+        Assert.Equal(3313, Data.gold);
         Assert.Equal(1, Data.diamond);
         Assert.Equal(800, Data.playerExp);
-        Assert.Equal(2, Data.curLevel);
+        Assert.Equal(6, Data.curLevel);
         Assert.Contains("OnEvent:PlayerInfo", Sdk.Events);
         EngineLoop.Run(2.5f);
-        Assert.Equal(2513, Data.gold);
+        Assert.Equal(3313, Data.gold);
         EngineLoop.Run(1f);
         Assert.Equal("2000", s.txtLevelupGold.text);
-        Assert.Equal(4513, Data.gold);
+        Assert.Equal(5313, Data.gold);
         Assert.Equal(3, Data.diamond);
         s.HideLevelUPPanel();
         Assert.Equal(VehicleManager.instance.GetVehicleInfoWithPlayerExp().name, Window<UIShowBikeWnd>("ShowBike").txtBikeName.text);
