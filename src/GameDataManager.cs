@@ -42,6 +42,7 @@ public static class GameDataManager {
 	public static void RefreshFreeRewardCountForStore(){ Use(FREE_REWARD_STORE_KEY); }
 
 	public static int IsHaveFreeDollarsCountForStore(){ return Count(FREE_DOLLARS_STORE_KEY); }
+	public static void RefreshFreeDollarsCountForStore(){ Use(FREE_DOLLARS_STORE_KEY); }
 
 	public static int IsHaveDrawCount(){ return Count(DRAW_KEY); }
 	public static void RefreshDrawCount(){ Use(DRAW_KEY); }

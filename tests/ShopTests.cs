@@ -89,19 +89,25 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void StoreFreeCoinsPlayAVideoAddGoldAndEndWithTheDailyCount()
+    public void StoreFreeDollarsAndCoinsPlayAVideoAndEndWithTheirDailyCounts()
     {
         Boot();
         Shop();
         for (int i = 0; i < 5; i++)
         {
+            Tap("IapWindowPanel/FreeDollarsForStore");
+        }
+        Assert.Equal(5, PlayerData.instance.diamond);
+        Assert.Equal(1000, PlayerData.instance.gold);
+        Assert.Null(GameObject.Find("IapWindowPanel/FreeDollarsForStore"));
+        for (int i = 0; i < 5; i++)
+        {
             Tap("IapWindowPanel/FreeCoinsForStore");
         }
         Assert.Equal(1000 + 5 * 500, PlayerData.instance.gold);
-        Assert.Equal(5, Sdk.Events.FindAll(e => e == "ShowVideo:free").Count);
+        Assert.Equal(10, Sdk.Events.FindAll(e => e == "ShowVideo:free").Count);
         Assert.Equal(0, GameDataManager.IsHaveFreeRewardCountForStore());
         Assert.Null(GameObject.Find("IapWindowPanel/FreeCoinsForStore"));
-        Assert.NotNull(GameObject.Find("IapWindowPanel/FreeDollarsForStore"));
     }
 
     [Fact]
