@@ -112,15 +112,15 @@ public class EffectsSaveProbeTests : GameTest
 	public void ImageFadeBackgroundAndAnimationChangeTheImage()
 	{
 		Boot();
-		Image image = Place<Image>("CommonBackground");
-		UIImageFade fade = image.gameObject.AddComponent<UIImageFade>();
-		image.gameObject.SetActive(false);
-		fade.Show(0.1f);
-		Run(0.1f);
-		Assert.Equal((0f, true), (image.color.a, image.gameObject.activeSelf));
-		Run(0.3f);
+		// the main menu's view places the fade on commonBackground's own Image
+		Image image = MainPanel.instance.commonBackground.GetComponent<Image>();
+		MainPanel.instance.OpenGameMode();
+		EngineLoop.Step();
+		Assert.True(image.gameObject.activeSelf);
+		Assert.InRange(image.color.a, 0f, 0.1f);
+		Run(0.35f);
 		Assert.Equal(1, image.color.a);
-		fade.Hide();
+		MainPanel.instance.BackToMain();
 		Run(0.2f);
 		Assert.InRange(image.color.a, 0.01f, 0.99f);
 		Run(0.1f);

@@ -135,10 +135,12 @@ public class ShopTests : GameTest
         Tap("NoviceIapPanel/btnBuy");
         Assert.Null(Window<UINoviceIapPanel>("NoviceIapPanel"));
 
+        Tap("PayBackWindowPanel/btnSure");
         Sdk.Switches["pay_estimate"] = false;
         int pays = Sdk.Events.FindAll(e => e.StartsWith("Pay:")).Count;
         Buy(1);
         Assert.Equal("计费暂不可用", Txt("PayBackWindowPanel/txtPaySucss"));
+        Assert.Null(GameObject.Find("PayBackWindowPanel/txtPayFail"));
         Assert.Equal(pays, Sdk.Events.FindAll(e => e.StartsWith("Pay:")).Count);
     }
 

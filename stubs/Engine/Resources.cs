@@ -60,7 +60,7 @@ namespace UnityEngine
             try
             {
                 var stack = new List<(int indent, GameObject go)>();
-                var sized = new HashSet<(Component, FieldInfo)>();
+                var given = new HashSet<(Component, FieldInfo)>();   // fields the view gives: arrays it sizes, references it keeps empty
                 GameObject root = null;
                 int n = 0;
                 foreach (var raw in File.ReadAllLines(file, Encoding.UTF8))
@@ -74,16 +74,23 @@ namespace UnityEngine
                     string where = file + ":" + n + ": ";
                     if (owner == null && root != null) throw new FormatException(where + "a second root");
                     var m = Regex.Match(text, @"^([A-Za-z_]\w*)\s*=\s*(.*)$");
+                    if (m.Success && owner != null && m.Groups[2].Value == "none")
+                    {
+                        var kept = owner.comps.Select(c => (c, f: FieldOf(c.GetType(), m.Groups[1].Value))).FirstOrDefault(x => x.f != null);
+                        if (kept.f == null) throw new FormatException(where + "no component of " + owner.name + " has " + m.Groups[1].Value);
+                        given.Add((kept.c, kept.f));
+                        continue;
+                    }
                     if (m.Success && owner != null) { Set(owner, m.Groups[1].Value, m.Groups[2].Value, where); continue; }
                     m = Regex.Match(text, @"^([A-Za-z_]\w*)\[(\d+)\]$");
                     if (m.Success && owner != null)
                     {
                         var hit = owner.comps.Select(c => (c, f: FieldOf(c.GetType(), m.Groups[1].Value)))
-                            .FirstOrDefault(x => x.f != null && x.f.FieldType.IsArray && !sized.Contains((x.c, x.f)));
+                            .FirstOrDefault(x => x.f != null && x.f.FieldType.IsArray && !given.Contains((x.c, x.f)));
                         if (hit.f != null)
                         {
                             hit.f.SetValue(hit.c, Array.CreateInstance(hit.f.FieldType.GetElementType(), int.Parse(m.Groups[2].Value)));
-                            sized.Add((hit.c, hit.f));
+                            given.Add((hit.c, hit.f));
                             continue;
                         }
                     }
@@ -98,7 +105,7 @@ namespace UnityEngine
                 }
                 if (root == null) throw new FormatException(file + ": empty view");
                 var all = Declared(root);
-                foreach (var g in all) foreach (var c in g.comps.ToList()) Bind(c, all, sized, 0);
+                foreach (var g in all) foreach (var c in g.comps.ToList()) Bind(c, all, given, 0);
                 return root;
             }
             finally { EngineLoop.assetMode--; }
@@ -178,7 +185,7 @@ namespace UnityEngine
         internal static bool Serialized(FieldInfo f) =>
             !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !Cloner.EngineType(f.DeclaringType);
 
-        static void Bind(Component c, List<GameObject> all, HashSet<(Component, FieldInfo)> sized, int depth)
+        static void Bind(Component c, List<GameObject> all, HashSet<(Component, FieldInfo)> given, int depth)
         {
             if (depth > 3) return;
             for (var t = c.GetType(); !Cloner.EngineType(t); t = t.BaseType)
@@ -187,15 +194,15 @@ namespace UnityEngine
                     var ft = f.FieldType;
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
-                        if (ReferenceEquals(f.GetValue(c), null)) f.SetValue(c, Resolve(c, f.Name, ft, all, sized, depth));
+                        if (ReferenceEquals(f.GetValue(c), null) && !given.Contains((c, f))) f.SetValue(c, Resolve(c, f.Name, ft, all, given, depth));
                     }
                     else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                     {
                         var arr = (Array)f.GetValue(c);
                         if (arr == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (sized.Contains((c, f)))
+                        else if (given.Contains((c, f)))
                             for (int i = 0; i < arr.Length; i++)
-                                if (arr.GetValue(i) == null) arr.SetValue(Resolve(c, f.Name + "[" + i + "]", ft.GetElementType(), all, sized, depth), i);
+                                if (arr.GetValue(i) == null) arr.SetValue(Resolve(c, f.Name + "[" + i + "]", ft.GetElementType(), all, given, depth), i);
                     }
                     else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
                     else if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null)
@@ -203,7 +210,7 @@ namespace UnityEngine
                 }
         }
 
-        static Object Resolve(Component c, string name, Type t, List<GameObject> all, HashSet<(Component, FieldInfo)> sized, int depth)
+        static Object Resolve(Component c, string name, Type t, List<GameObject> all, HashSet<(Component, FieldInfo)> given, int depth)
         {
             bool isGo = t == typeof(GameObject), isComp = typeof(Component).IsAssignableFrom(t);
             if (!isGo && !isComp)
@@ -220,7 +227,7 @@ namespace UnityEngine
             if (comp == null && !t.IsAbstract)
             {
                 comp = found.AddRaw(t);
-                Bind(comp, all, sized, depth + 1);
+                Bind(comp, all, given, depth + 1);
             }
             return comp;
         }
