@@ -15,16 +15,16 @@ namespace UnityEngine
         public List<string> triggers = new List<string>();
         public float normalizedTime;
         public string inactiveAfter;
-        string playing;
+        bool hiding;
 
-        void OnEnable() { normalizedTime = 0; playing = null; }
+        void OnEnable() { normalizedTime = 0; hiding = false; }
         void Update()
         {
             normalizedTime += Time.deltaTime;
-            if (playing != null && playing == inactiveAfter && normalizedTime >= 1) gameObject.SetActive(false);
+            if (hiding && normalizedTime >= 1) gameObject.SetActive(false);
         }
 
-        public void SetTrigger(string name) { triggers.Add(name); normalizedTime = 0; playing = name; }
+        public void SetTrigger(string name) { triggers.Add(name); normalizedTime = 0; hiding = name == inactiveAfter; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             return new AnimatorStateInfo { normalizedTime = normalizedTime };
