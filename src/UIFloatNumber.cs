@@ -48,8 +48,8 @@ public class UIFloatNumber : MonoBehaviour
 
         Hashtable _tweenAplha = new Hashtable();
         _tweenAplha.Add("easetype", iTween.EaseType.linear);
-        _tweenAplha.Add("from", 1);
-        _tweenAplha.Add("to", 0);
+        _tweenAplha.Add("from", 1f);
+        _tweenAplha.Add("to", 0f);
         _tweenAplha.Add("delay", 0.3f);
         // Fading starts at 0.3 s and runs for moveTime-0.4 s, ending 0.1 s before the rise when
         // there is no move delay. moveTime must stay above 0.4.

@@ -89,8 +89,8 @@ public class UIScaler : MonoBehaviour
             cfgTable2.Add("easetype", iTween.EaseType.easeOutCirc);
             // Alpha runs 0 to 1 for ToOne and 1 to 0 otherwise; both tweens share the delay and
             // duration so scale and fade stay in sync.
-            cfgTable2.Add("from", att == AlphaTweenType.ToOne ? 0 : 1);
-            cfgTable2.Add("to", att == AlphaTweenType.ToOne ? 1 : 0);
+            cfgTable2.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
+            cfgTable2.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
             cfgTable2.Add("delay", delay);
             cfgTable2.Add("time", animationDuration);
             cfgTable2.Add("onupdatetarget", gameObject);
@@ -129,8 +129,8 @@ public class UIScaler : MonoBehaviour
         {
             Hashtable cfgTable2 = new Hashtable();
             cfgTable2.Add("easetype", iTween.EaseType.easeOutCirc);
-            cfgTable2.Add("from", att == AlphaTweenType.ToOne ? 0 : 1);
-            cfgTable2.Add("to", att == AlphaTweenType.ToOne ? 1 : 0);
+            cfgTable2.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
+            cfgTable2.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
             cfgTable2.Add("delay", delay);
             cfgTable2.Add("time", animationDuration);
             cfgTable2.Add("onupdatetarget", gameObject);

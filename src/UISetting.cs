@@ -35,10 +35,12 @@ public class UISetting : WWindow
         if (GameStateManager.controllerType == ControllerType.TouchType)
         {
             touch.Select();
+            touch.isOn = true;
         }
         else
         {
             gravity.Select();
+            gravity.isOn = true;
         }
         // Called once at start to sync controllerType, preview and text with the toggle state;
         // this also plays a click sound.

@@ -34,8 +34,8 @@ public class UISpread : MonoBehaviour {
 			Hashtable ValueTo = new Hashtable();
 			ValueTo.Add("easetype", iTween.EaseType.easeInSine);
 			// ToOne fades in from 0 to 1, any other non-None type fades out from 1 to 0.
-			ValueTo.Add("from", att == AlphaTweenType.ToOne ? 0 : 1);
-			ValueTo.Add("to", att == AlphaTweenType.ToOne ? 1 : 0);
+			ValueTo.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
+			ValueTo.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
 			ValueTo.Add("delay", delay);
 			ValueTo.Add("time", animationDuration);
 			ValueTo.Add("onupdatetarget", gameObject);

@@ -58,6 +58,7 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] private bool m_IsOn;
 
+        // Toggles under the same parent stand in for a ToggleGroup: one turned on turns the others off.
         public bool isOn
         {
             get { return m_IsOn; }
@@ -65,6 +66,12 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
+                Transform parent = transform.parent;
+                for (int i = 0; value && parent != null && i < parent.childCount; i++)
+                {
+                    Toggle t = parent.GetChild(i).GetComponent<Toggle>();
+                    if (t != null && t != this) t.isOn = false;
+                }
                 onValueChanged.Invoke(value);
             }
         }
@@ -78,21 +85,13 @@ namespace UnityEngine.UI
             bool grouped = false;
             for (int i = 0; parent != null && i < parent.childCount; i++)
                 grouped |= parent.GetChild(i) != transform && parent.GetChild(i).GetComponent<Toggle>() != null;
-            if (grouped) Select(); else isOn = !isOn;
+            isOn = grouped || !isOn;
             return true;
         }
 
-        // Makes this toggle the chosen one among the Toggles under the same parent.
+        // Gives the toggle the focus only; its value stays.
         public void Select()
         {
-            Transform parent = transform.parent;
-            if (parent != null)
-                for (int i = 0; i < parent.childCount; i++)
-                {
-                    Toggle t = parent.GetChild(i).GetComponent<Toggle>();
-                    if (t != null && t != this) t.isOn = false;
-                }
-            isOn = true;
         }
     }
 

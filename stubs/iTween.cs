@@ -40,6 +40,9 @@ public class iTween : MonoBehaviour
         if (target == null) return;
         Hashtable a = new Hashtable();
         foreach (DictionaryEntry e in args) a[e.Key.ToString().ToLowerInvariant()] = e.Value;
+        // A value tween runs between floats only; other boxed numbers are not taken.
+        if (type == "value" && !(a["from"] is float && a["to"] is float))
+            throw new ArgumentException("iTween.ValueTo: 'from' and 'to' must be float");
         // A new tween of a kind replaces a running tween of the same kind on the object.
         foreach (iTween old in target.GetComponents<iTween>())
             if (old.type == type) { old.enabled = false; Destroy(old); }
@@ -83,8 +86,8 @@ public class iTween : MonoBehaviour
         started = true;
         if (type == "value")
         {
-            _from = Convert.ToSingle(_args["from"]);
-            _to = Convert.ToSingle(_args["to"]);
+            _from = (float)_args["from"];
+            _to = (float)_args["to"];
         }
         else if (type == "move" && _args["path"] is Vector3[])
             _points = (Vector3[])((Vector3[])_args["path"]).Clone();
