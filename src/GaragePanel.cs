@@ -876,8 +876,7 @@ public class GaragePanel : MonoBehaviour
 
 
         // Any earlier effect is destroyed before a new one spawns, so rapid upgrades show only one
-        // effect. The coroutine destroys whichever effect is current 5 seconds later, which may be
-        // a newer one.
+        // effect. The coroutine destroys its own effect 5 seconds later.
         Destroy(levelUpeffect);
         levelUpeffect = PrefabPoolManager.Singleton.SpawnObject("levelUPeffectParent", PREFAB_TYPE.EFFECT);
         levelUpeffect.transform.SetParent(null);
@@ -886,10 +885,10 @@ public class GaragePanel : MonoBehaviour
 
     IEnumerator DestroyLevelupeffect ()
     {
-        
+        GameObject effect = levelUpeffect;
         yield return new WaitForSeconds(5f); 
         
-        Destroy(levelUpeffect);
+        Destroy(effect);
 
     }
 

@@ -177,8 +177,8 @@ public class IapInfos : WWindow
             , content.GetComponent<RectTransform>().sizeDelta.y);
         rightIap.SetActive(false);
        
-        // leftIap is null only if it was inactive when Start ran. Life then moves left instead of
-        // right, matching the no-promotion layout.
+        // leftIap is null only if it was inactive when Start ran; the left slot is then already
+        // gone, and the row ends as in the layout without both slots.
         if (leftIap != null)
         {
            
@@ -191,7 +191,7 @@ public class IapInfos : WWindow
         {
             midIap.transform.position = new Vector3(midIap.transform.position.x + dis / 2, midIap.transform.position.y, midIap.transform.position.z);
             keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis / 2, keyIap.transform.position.y, keyIap.transform.position.z);
-            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x - dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
+            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
         }
     }
 

@@ -920,6 +920,7 @@ public class MainPanel : MonoBehaviour
             TimeSpan ts1 = PlayerData.instance.luckyTaskTime - DateTime.UtcNow;
             if (ts1.TotalSeconds > 0)
             {
+                txtLuckyTime.gameObject.SetActive(true);
                 txtLuckyTime.text = ((int)ts1.TotalHours).ToString("00") + " : " + ts1.Minutes.ToString("00") + " : " + ts1.Seconds.ToString("00");
                 luckyObj.GetComponent<Button>().interactable = false;
             }
@@ -927,6 +928,7 @@ public class MainPanel : MonoBehaviour
             {
                 txtLuckyTime.gameObject.SetActive(false);
                 luckyObj.SetActive(true);
+                luckyObj.GetComponent<Button>().interactable = true;
                 if (DateTime.UtcNow.Second % 10 == 0)
                 {
                     luckyAnimator.enabled = true;

@@ -24,9 +24,11 @@ public class UIDailyPanel : WWindow
 	
 	// Update is called once per frame
 	void Update () {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A)) {
             PlayerPrefs.DeleteAll();
         }
+#endif
 	}
 
     public void OnClose() 

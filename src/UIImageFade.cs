@@ -37,9 +37,9 @@ public class UIImageFade : MonoBehaviour {
 
     public void Show(float delay = 0f)
     {
-        // Already active objects are ignored, so Show cannot restart a fade. Start with a
-        // startInvisible image keeps it active, which blocks Show.
-        if (gameObject.activeSelf)
+        // Already visible objects are ignored, so Show cannot restart a fade. A startInvisible
+        // image stays active at zero alpha, and Show fades it in.
+        if (gameObject.activeSelf && (image == null || image.color.a > 0))
         {
             return;
         }

@@ -76,6 +76,8 @@ public class UISettlement : MonoBehaviour
 	public int tempGold;
 	public int missionDiamond = 0;
 	private bool showFailedOrWin = false;
+	// Set when the double-reward window pays the gold, so the coin effect does not credit it.
+	private bool goldWithheld = false;
 	// Use this for initialization
 	void Start ()
 	{
@@ -505,6 +507,7 @@ public class UISettlement : MonoBehaviour
 			if(PlayerData.instance.continuousPassLevelCount >= 3 && AdManager.instance.curAd.HasVideo("gift") && !PlayerData.instance.noAds)
 			{
 				// 连续过关　弹双倍领取
+				goldWithheld = true;
 				StartCoroutine(ShowDoubleRewards());
 
 			}
@@ -760,6 +763,7 @@ public class UISettlement : MonoBehaviour
 	private IEnumerator ShowCoinEffect()
 	{
 		yield return new WaitForSeconds(2f);	
+		int shownGold = totalGold;
 		if(PlayerData.instance.onLuckyTask)
 		{
 			// The lucky multiplier is applied once, 2 seconds after Show. The task is then cleared
@@ -773,12 +777,20 @@ public class UISettlement : MonoBehaviour
 			PlayerData.instance.luckyLevelId = 0;
 			PlayerData.instance.luckyMotorId = 0;
 			PlayerData.instance.luckyMultiple = 1;
+			nextWin.GetComponent<MultiImageButton>().interactable = true;
+			restartFail.GetComponent<MultiImageButton>().interactable = true;
 			// 好友帮助双倍领取
 			PlayDoubleCoinObjEnd();
 		}
 		else
 		{
 			HaveDoubleCoin();
+		}
+		// Show credited the gold before the multipliers; the rest is added here.
+		if (!goldWithheld)
+		{
+			PlayerData.instance.gold += totalGold - shownGold;
+			PlayerData.instance.totalGold += totalGold - shownGold;
 		}
 	}
 

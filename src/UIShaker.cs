@@ -32,7 +32,7 @@ public class UIShaker : MonoBehaviour {
 	void Update () {
 		if (_shakeVal > 0)
 		{
-			_shakeVal -= shakeDecay * Time.deltaTime;
+			_shakeVal = Mathf.Max(0, _shakeVal - shakeDecay * Time.deltaTime);
 			_trans.position = _originPosition + UnityEngine.Random.insideUnitSphere * _shakeVal;
 		}
 	}

@@ -43,6 +43,10 @@ public class DailyLuckyAdsTests : GameTest
     public void DailyPanelDoublesGoldWithVideoCountsUpAndOffersNextDayTomorrow()
     {
         BootAs(1, 1);
+        // the A key keeps the player's saved progress
+        Input.PressKey(KeyCode.A);
+        EngineLoop.Step();
+        Assert.Equal(1, PlayerData.instance.continueStartDay);
         UIDailyItem[] items = Items();
         Assert.Equal(new[] { 0, 1, 2, 2, 2, 2, 2 }, States());
         Assert.Equal("第4天", items[3].txtHeader.text);

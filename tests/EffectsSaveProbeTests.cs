@@ -125,6 +125,14 @@ public class EffectsSaveProbeTests : GameTest
 		Assert.InRange(image.color.a, 0.01f, 0.99f);
 		Run(0.1f);
 		Assert.Equal((0f, false), (image.color.a, image.gameObject.activeSelf));
+		// an image that starts invisible stays active and fades in on Show
+		UIImageFade fade = Place<UIImageFade>("Hint");
+		fade.startInvisible = true;
+		fade.gameObject.AddComponent<Image>();
+		Run(0.1f);
+		fade.Show();
+		Run(0.35f);
+		Assert.Equal(1, fade.image.color.a);
 
 		image = Place<Image>("BackGround");
 		image.color = Color.clear;
@@ -374,6 +382,7 @@ public class EffectsSaveProbeTests : GameTest
 		{
 			mode = RM.Realtime, intensity = 2, resolution = 256, boxProjection = true,
 			cullingMask = 5, clearFlags = ReflectionProbeClearFlags.SolidColor, backgroundColor = Color.red, farClipPlane = 500,
+			refreshMode = (ReflectionProbeRefreshMode)1, timeSlicingMode = (ReflectionProbeTimeSlicingMode)2,
 		};
 		group.MatchSettings(shared);
 		shared.intensity = 9;
@@ -387,6 +396,7 @@ public class EffectsSaveProbeTests : GameTest
 		ReflectionProbe rp = probe.GetComponent<ReflectionProbe>();
 		Assert.Equal((ReflectionProbeMode.Realtime, 2f, 256, true, 5, shared.clearFlags, Color.red, 500f, (Texture)null),
 			(rp.mode, rp.intensity, rp.resolution, rp.boxProjection, rp.cullingMask, rp.clearFlags, rp.backgroundColor, rp.farClipPlane, rp.customBakedTexture));
+		Assert.Equal(((ReflectionProbeRefreshMode)1, (ReflectionProbeTimeSlicingMode)2), (rp.refreshMode, rp.timeSlicingMode));
 		group.customSettings.intensity = 3;
 		probe.SyncProbeSettings();
 		Assert.Equal(3, rp.intensity);

@@ -130,11 +130,13 @@ public class LevelTests : GameTest
         Data.timetrialBestDistance = 2f;
         Data.haveBuyDoubleCoin = true;
         s = Load(Special(112));
+        int gold = Data.gold;
         s.Show(false, 0, 2f);
         Assert.True(s.newRecord.gameObject.activeSelf);
         EngineLoop.Run(4f);
         Assert.Equal("×2.2", s.txt_reward.text);
         Assert.Equal("176", s.txtTotalGold.text);
+        Assert.Equal(gold + 176, Data.gold);
     }
 
     [Fact]
@@ -166,6 +168,8 @@ public class LevelTests : GameTest
         EngineLoop.Run(4f);
         Assert.Equal("×3", s.txt_reward.text);
         Assert.Equal("2160", s.txtTotalGold.text);
+        Assert.Equal(3160, Data.gold);
+        Assert.True(s.nextWin.GetComponent<MultiImageButton>().interactable);
         Assert.False(Data.onLuckyTask);
         Assert.Equal(1, Data.luckyMultiple);
         Assert.True(Data.luckyTaskTime > DateTime.UtcNow.AddHours(3));

@@ -353,6 +353,13 @@ public class MainMenuTests : GameTest
         // The lucky button waits for its timer.
         Assert.True(Main.luckyObj.activeSelf && !Main.luckyObj.GetComponent<Button>().interactable);
         Assert.InRange(Seconds(Main.txtLuckyTime.text), 2 * 3600 - Coarse, 2 * 3600 + Coarse);
+        // When it runs out the button opens, and the next timer is shown again.
+        PlayerData.instance.luckyTaskTime = DateTime.UtcNow.AddHours(-1);
+        Steps();
+        Assert.True(Main.luckyObj.GetComponent<Button>().interactable && !Main.txtLuckyTime.gameObject.activeSelf);
+        PlayerData.instance.luckyTaskTime = DateTime.UtcNow.AddHours(4);
+        Steps();
+        Assert.True(Main.txtLuckyTime.gameObject.activeSelf && !Main.luckyObj.GetComponent<Button>().interactable);
     }
 
     [Fact]

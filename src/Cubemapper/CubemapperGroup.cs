@@ -26,6 +26,9 @@ namespace Cubemapper
 			// Copies field by field, so the group keeps its own instance and later edits to
 			// newSetting do not reach it.
 			customSettings.mode = newSetting.mode;
+			customSettings.customBakedTexture = newSetting.customBakedTexture;
+			customSettings.refreshMode = newSetting.refreshMode;
+			customSettings.timeSlicingMode = newSetting.timeSlicingMode;
 			customSettings.boxProjection = newSetting.boxProjection;
 			customSettings.blendDistance = newSetting.blendDistance;
 			customSettings.importance = newSetting.importance;
