@@ -342,15 +342,15 @@ public class GaragePanel : MonoBehaviour
                             // For bike 5, the IAP package depends on the noviceIap flag. OnBuy
                             // must see the same carIapInfo that was set when this bike was last
                             // refreshed.
-                            carIapInfo = IapManager.instance.GetIapInfoFromID(21);
+                            carIapInfo = IapManager.instance.GetIapInfoFromID(IapManager.noviceID);
                         }
                         else
                         {
-                            carIapInfo = IapManager.instance.GetIapInfoFromID(35);
+                            carIapInfo = IapManager.instance.GetIapInfoFromID(IapManager.carIDFive);
                         }
                     }else if (_curId == carten)
                     {
-                        carIapInfo= IapManager.instance.GetIapInfoFromID(40);                   
+                        carIapInfo= IapManager.instance.GetIapInfoFromID(IapManager.carIDten);                   
                     }
 
                     txtNoviceTip.text = "￥" + carIapInfo.price;
@@ -639,7 +639,7 @@ public class GaragePanel : MonoBehaviour
                     // sent to buy IAP 23. The garageIapGetKey flag marks that this purchase came
                     // from the garage for a locked bike.
                     PlayerData.instance.garageIapGetKey = true;
-                    IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(23));
+                    IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(IapManager.addKeyID));
 
                 }
                 else

@@ -98,8 +98,8 @@ public class IapInfos : WWindow
     /// </summary>
     public void RefreshIapInfos()
     {
-        keyIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(23));
-        lifeIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(24));
+        keyIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.addKeyID));
+        lifeIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.addLifeId));
 
         IapInfo promotionIapInfo = IapManager.instance.GetPromotionIapInfo();
         if (promotionIapInfo != null)
@@ -126,7 +126,7 @@ public class IapInfos : WWindow
             }
             else
             {
-                rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(22));
+                rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.doubleCoinID));
             }
         }
         else
@@ -154,7 +154,7 @@ public class IapInfos : WWindow
             }
             else
             {
-                rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(22));
+                rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.doubleCoinID));
                 content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - dis2
                     , content.GetComponent<RectTransform>().sizeDelta.y);
 

@@ -227,7 +227,7 @@ public class MainPanel : MonoBehaviour
             TSingleton<UIManagerT>.Singleton.ShowWindow("NoviceIapPanel");
             _showNovicepackagePanel = true;
             PlayerData.instance.showNovicePacke = false;
-            IapManager.instance.GAPackage(21, "Open", "System");
+            IapManager.instance.GAPackage(IapManager.noviceID, "Open", "System");
         }
 
         if (canBuy && PlayerData.instance.showSpecailPackage && !_showSpecialpackagePanel && PlayerData.instance.haveSpecailPackage &&
@@ -539,12 +539,12 @@ public class MainPanel : MonoBehaviour
     public void OpenNoviceIapPanel()
     {
         TSingleton<UIManagerT>.Singleton.ShowWindow("NoviceIapPanel");
-        IapManager.instance.GAPackage(21, "Open", "Player");
+        IapManager.instance.GAPackage(IapManager.noviceID, "Open", "Player");
     }
     public void OpenLiuYiPanel()
     {
         TSingleton<UIManagerT>.Singleton.ShowWindow("LiyiIapPanel");
-        IapManager.instance.GAPackage(29, "Open", "Player");
+        IapManager.instance.GAPackage(IapManager.liuyiId, "Open", "Player");
     }
     public void OpenRecommenIapPanel()
     {

@@ -13,7 +13,7 @@ public class UILiuYiIapPanel : WWindow {
     void Start()
     {
         // Fixed IAP id 29, also used in OnClose's analytics event.
-        liuyiIapInfo = IapManager.instance.GetIapInfoFromID(29);
+        liuyiIapInfo = IapManager.instance.GetIapInfoFromID(IapManager.liuyiId);
         txtPrice.text = "￥ " + liuyiIapInfo.price;
         txtoldPrice.text = "￥ " + liuyiIapInfo.oldPrice;
         textGold.text = liuyiIapInfo.gold.ToString();
@@ -47,7 +47,7 @@ public class UILiuYiIapPanel : WWindow {
     public void OnClose()
     {
         SoundManger.instance.PlayClickSound();
-        IapManager.instance.GAPackage(29, "Close", "Player");
+        IapManager.instance.GAPackage(IapManager.liuyiId, "Close", "Player");
         OnDestroy();
     }
 

@@ -15,7 +15,7 @@ public class UINoviceIapPanel : WWindow
     {
         textTime.text = "00 : 00 : 00";
         // ID 21 is also passed to GAPackage in OnClose; both must refer to the same offer.
-        noviceIapInfo = IapManager.instance.GetIapInfoFromID(21);
+        noviceIapInfo = IapManager.instance.GetIapInfoFromID(IapManager.noviceID);
         txtPrice.text = "￥ " + noviceIapInfo.price;
         txtoldPrice.text = "￥ " + noviceIapInfo.oldPrice;
 
@@ -42,7 +42,7 @@ public class UINoviceIapPanel : WWindow
     public void OnClose()
     {
         SoundManger.instance.PlayClickSound();
-        IapManager.instance.GAPackage(21, "Close", "Player");
+        IapManager.instance.GAPackage(IapManager.noviceID, "Close", "Player");
         AdManager.instance.ShowInterstitial(PlayerData.instance.noAds, AlneNorAd.PAGE_MAIN, 0, 6, null, null);
         OnDestroy();
     }

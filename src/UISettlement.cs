@@ -799,7 +799,7 @@ public class UISettlement : MonoBehaviour
 		yield return new WaitForSeconds(3f);
 		PlayerData.instance.firstOnLevelFailed = true;
 		TSingleton<UIManagerT>.Singleton.ShowWindow("NoviceIapPanel", new UnityEngine.Object[0]);
-		IapManager.instance.GAPackage(21, "Open");
+		IapManager.instance.GAPackage(IapManager.noviceID, "Open");
 	}
 
 	private IEnumerator ShowSpecilPackage()

@@ -22,11 +22,11 @@ public class UISlider : MonoBehaviour {
 	}
 
 	void Start () {
-		if(type == 0)
+		if(type == (int)PointType.Bike)
 		{
 			SetPoints(VehicleManager.instance._vehicleInfos.Count);
 		}
-		else if(type == 1)
+		else if(type == (int)PointType.Level)
 		{
 			List<LevelInfo> levels = Utils.LoadXML<LevelInfo>("Cfg/CommonLevel");
 			// One dot per ten level groups, taken from the last level's group; e.g. a last group
