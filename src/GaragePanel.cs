@@ -245,8 +245,7 @@ public class GaragePanel : MonoBehaviour
                 // maps to 1. With 13 bikes the divisor is 8, so index 3 gives 0, index 7 gives 0.5
                 // and index 11 gives 1; lower indices go negative and are never used as targets
                 // because ChangeGaragePanelType clamps them.
-                float cc = (i - 3) * 1.0f / (totalcount - 3 - 3 + 1);
-                carPositions.Add(cc);
+                carPositions.Add((i - 3) * 1.0f / (totalcount - 3 - 3 + 1));
             }
         }  
     }
@@ -281,7 +280,7 @@ public class GaragePanel : MonoBehaviour
                 _curVehicle = boughtVehicle;
                 for (int i = 0; i < 3; ++i)
                 {
-                    attrBars[i].Show((int) boughtVehicle.attrLevel[i], _curVehicleCfg.startAttr[i],
+                    attrBars[i].Show(boughtVehicle.attrLevel[i], _curVehicleCfg.startAttr[i],
                         _curVehicleCfg.maxAttr[i], _curVehicleCfg.maxLevelAttr[i], i, false);
                 }
 
@@ -739,8 +738,7 @@ public class GaragePanel : MonoBehaviour
         }
         if (vehicleCfg != null)
         {
-            GameObject motorObj = VehicleManager.instance.LoadPreviewModel(vehicleCfg, initAngle);
-            _curMotor = motorObj;
+            _curMotor = VehicleManager.instance.LoadPreviewModel(vehicleCfg, initAngle);
         }
     }
 
@@ -763,10 +761,8 @@ public class GaragePanel : MonoBehaviour
     {
         // _curVehicle is only assigned for owned bikes. Callers must only reach this while an
         // owned bike is shown.
-        int curAttrLevel = (int) _curVehicle.attrLevel[(int) attr];
-        VehicleLevelUpInfo cfgInfo = VehicleManager.instance.GetLevelUpInfo(_curVehicleCfg.id, curAttrLevel + 1);
-
-        return cfgInfo;
+        int curAttrLevel = _curVehicle.attrLevel[(int) attr];
+        return VehicleManager.instance.GetLevelUpInfo(_curVehicleCfg.id, curAttrLevel + 1);
     }
 
     [ComBind]
@@ -863,10 +859,10 @@ public class GaragePanel : MonoBehaviour
         // and level 3 give 10 + 40*3/8 = 25.
         _curVehicle.attr[attrIndex] = (_curVehicleCfg.startAttr[attrIndex] +
                                        (_curVehicleCfg.maxAttr[attrIndex] - _curVehicleCfg.startAttr[attrIndex]) *
-                                       (int) _curVehicle.attrLevel[attrIndex] / _curVehicleCfg.maxLevelAttr[attrIndex]);
+                                       _curVehicle.attrLevel[attrIndex] / _curVehicleCfg.maxLevelAttr[attrIndex]);
         PlayerData.instance.Save();
         VehicleInfo boughtVehicle = PlayerData.instance.GetBoughtVehicle(_curId);
-        attrBars[attrIndex].Show((int) boughtVehicle.attrLevel[attrIndex], _curVehicleCfg.startAttr[attrIndex],
+        attrBars[attrIndex].Show(boughtVehicle.attrLevel[attrIndex], _curVehicleCfg.startAttr[attrIndex],
             _curVehicleCfg.maxAttr[attrIndex], _curVehicleCfg.maxLevelAttr[attrIndex], attrIndex, true);
         Refresh(_curId);
     }
@@ -989,7 +985,7 @@ public class GaragePanel : MonoBehaviour
     {
         if (GameStateManager.enableSound)
         {
-            unlockSound.GetComponent<AudioSource>().Play();
+            unlockSound.Play();
         }
     }
 

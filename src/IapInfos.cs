@@ -38,20 +38,20 @@ public class IapInfos : WWindow
 	{
         if (LorroFenAdManager.Instance.HasVideo("free") && GameDataManager.IsHaveFreeRewardCountForStore() > 0)
         {
-            FreeCoinsForStore.gameObject.SetActive(true);
+            FreeCoinsForStore.SetActive(true);
         }
         else
         {
-            FreeCoinsForStore.gameObject.SetActive(false);
+            FreeCoinsForStore.SetActive(false);
         }
 
         if (LorroFenAdManager.Instance.HasVideo("free") && GameDataManager.IsHaveFreeDollarsCountForStore() > 0)
         {
-            FreeDollarsForStore.gameObject.SetActive(true);
+            FreeDollarsForStore.SetActive(true);
         }
         else
         {
-            FreeDollarsForStore.gameObject.SetActive(false);
+            FreeDollarsForStore.SetActive(false);
         }
     }
 

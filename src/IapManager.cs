@@ -111,8 +111,7 @@ public class IapManager : MonoBehaviour
         }
         else
         {
-            string msg = "Product Purchase Failed" + result.Response.ToString() + " " + result.Message;
-            Debug.Log(msg);
+            Debug.Log("Product Purchase Failed" + result.Response.ToString() + " " + result.Message);
         }
     }
     
@@ -220,18 +219,15 @@ public class IapManager : MonoBehaviour
     public IapInfo GetGoldPackageIapInfo()
     {
         int bestVehcilID = VehicleManager.instance.GetBestBikeOfBoughtID();
-        VehicleCfgInfo  curBikeInfo= VehicleManager.instance.GetVehicleInfo(bestVehcilID); 
         VehicleInfo  bikeBaseInfo = PlayerData.instance.GetBoughtVehicle(bestVehcilID);
-        LevelInfo  levelInfo = LevelManager.instance.GetLevelFromGroup((PlayerData.instance.curLevel));
         int needMore = 0;
         
         if(bestVehcilID== VehicleManager.instance._vehicleInfos.Count)
         {
-            int curLevel = (int)bikeBaseInfo.attrLevel[0];
+            int curLevel = bikeBaseInfo.attrLevel[0];
             VehicleLevelUpInfo info = VehicleManager.instance.GetLevelUpInfo(bestVehcilID,(curLevel+1));
             if(info!=null)
             {
-                int bikePrice = info.consumeGold[0];
                 if (PlayerData.instance.gold < info.consumeGold[0])
                 {
                     needMore = info.consumeGold[0] - PlayerData.instance.gold;

@@ -552,7 +552,7 @@ public class MainPanel : MonoBehaviour
     public void OpenGoldPakcageIapPanel()
     {
         IapInfo info = IapManager.instance.GetGoldPackageIapInfo();
-        WPanelInterface ui = TSingleton<UIManagerT>.Singleton.ShowWindow("GoldPackageIapPanel");
+        TSingleton<UIManagerT>.Singleton.ShowWindow("GoldPackageIapPanel");
         IapManager.instance.GAPackage(info.id, "Open", "Player");
         PlayerData.instance.showgoldPackage = false;
     }

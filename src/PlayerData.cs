@@ -373,8 +373,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.FIRST_START_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.FIRST_START_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTimeUtc((long)longTime);
 			}
 			return System.DateTime.UtcNow;
 		}
@@ -443,8 +442,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.SPECAIL_PACKAGE_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.SPECAIL_PACKAGE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTime((long)longTime);
 			}
 			return System.DateTime.Now;
 		}
@@ -456,8 +454,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.LUCKY_TASK_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.LUCKY_TASK_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTimeUtc((long)longTime);
 			}
 			return System.DateTime.UtcNow;
 		}
@@ -489,8 +486,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.FREE_COIN_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.FREE_COIN_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTime((long)longTime);
 			}
 			return System.DateTime.Now;
 		}
@@ -502,8 +498,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.FREE_COIN_INTERVAL_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.FREE_COIN_INTERVAL_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTime((long)longTime);
 			}
 			return System.DateTime.Now;
 		}
@@ -533,8 +528,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.LAST_TAKE_DAILY_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.LAST_TAKE_DAILY_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTimeUtc((long)longTime);
 			}
 			return System.DateTime.UtcNow;
 		}
@@ -552,8 +546,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.TAKE_DAILY_BIKE_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.TAKE_DAILY_BIKE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTimeUtc((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTimeUtc((long)longTime);
 			}
 			return System.DateTime.UtcNow;
 		}
@@ -572,8 +565,7 @@ public class PlayerData {
 				// Unlike the file-time keys, this value is stored as text and parsed back with
 				// DateTime.Parse.
 				string longTime = PlayerPrefs.GetString(PlayerData.USE_SPECIALPACKAGE_BIKE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.Parse(longTime);
-				return dateTime;
+				return System.DateTime.Parse(longTime);
 			}
 			return System.DateTime.UtcNow;
 		}
@@ -1070,8 +1062,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.Gold_PACKAGE_TIME_KEY)){
 				float longTime = PlayerPrefs.GetFloat(PlayerData.Gold_PACKAGE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.FromFileTime((long)longTime);
-				return dateTime;
+				return System.DateTime.FromFileTime((long)longTime);
 			}
 			return System.DateTime.Now;
 		}
@@ -1086,8 +1077,7 @@ public class PlayerData {
 		get{ 
 			if(PlayerPrefs.HasKey(PlayerData.LIUYI_PACKAGE_TIME_KEY)){
 				string longTime = PlayerPrefs.GetString(PlayerData.LIUYI_PACKAGE_TIME_KEY);
-				System.DateTime dateTime = System.DateTime.Parse(longTime);
-				return dateTime;
+				return System.DateTime.Parse(longTime);
 			}
 			return System.DateTime.Now;
 		}

@@ -68,8 +68,7 @@ public class UICommonWnd : WWindow
 
     public void Show(int txtId, System.Action doSth)
     {
-        string txt = Language.instance.GetText(txtId);
-        Show(txt, doSth);
+        Show(Language.instance.GetText(txtId), doSth);
     }
 
     /// <summary>

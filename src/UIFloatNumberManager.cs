@@ -15,7 +15,6 @@ public class UIFloatNumberManager : MonoBehaviour
         for (int i = 0; i < POOL_ITEM_COUNT; i++)
         {
             GameObject o = Instantiate(Resources.Load<GameObject>("FloatText"));
-            UIFloatNumber com = o.GetComponent<UIFloatNumber>();
             _pool.Add(o);
         }
     }

@@ -19,7 +19,6 @@ public class UINoviceIapPanel : WWindow
         txtPrice.text = "￥ " + noviceIapInfo.price;
         txtoldPrice.text = "￥ " + noviceIapInfo.oldPrice;
 
-        VehicleCfgInfo newbieVehicle = VehicleManager.instance.GetVehicleInfo(noviceIapInfo.bikeid);
     }
 
     private void FixedUpdate()

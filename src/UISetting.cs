@@ -58,11 +58,9 @@ public class UISetting : WWindow
         SoundManger.instance.PlayClickSound();
         if (AdManager.instance.curAd.IsTestEvn())
         {
-            string str = nameInput.text;
-
             // In test builds the input must be "command number", e.g. "gold 500"; anything else
             // shows the format error.
-            string[] testEvns = str.Split(' ');
+            string[] testEvns = nameInput.text.Split(' ');
             if (testEvns.Length == 2)
             {
                 // int.Parse throws on a non-number second word, so that case gets no error

@@ -133,7 +133,7 @@ public class UISettlement : MonoBehaviour
 		if (LevelManager.instance.isMultiplay)
 		{
 			background.isActive = true;
-			multiContent.gameObject.SetActive(true);
+			multiContent.SetActive(true);
 			multiContent.GetComponent<MultiSettlement>().ShowContent(win,gold,distance,time,totalOvertake,totalSpeedtime,totalOppositeTime,score);
 			bottomButtons.MoveIn(0f);
 			restartFail.gameObject.SetActive(true);
@@ -841,7 +841,7 @@ public class UISettlement : MonoBehaviour
 	{
 		yield return new WaitForSeconds(3f);
 		guideUpObj.SetActive(true);
-		iTween.MoveTo(guideUpMoveObj.gameObject,iTween.Hash("position",guideUpObj.transform.position,"time",1f));
+		iTween.MoveTo(guideUpMoveObj,iTween.Hash("position",guideUpObj.transform.position,"time",1f));
 	}
 
 	public void GuideToGarage()
@@ -854,14 +854,14 @@ public class UISettlement : MonoBehaviour
 	{
 		yield return new WaitForSeconds(3f);
 		guideTryObj.SetActive(true);
-		iTween.MoveTo(guideTryMoveObj.gameObject,iTween.Hash("position",guideTryMark.gameObject.transform.position,"time",1f));
+		iTween.MoveTo(guideTryMoveObj,iTween.Hash("position",guideTryMark.transform.position,"time",1f));
 	}
 
 	private IEnumerator ShowGuideBuycar()
 	{
 		yield return new WaitForSeconds(3f);
 		guideBuyObj.SetActive(true);
-		iTween.MoveTo(guideBuyMoveObj.gameObject,iTween.Hash("position",guideBuyObj.transform.position,"time",1f));
+		iTween.MoveTo(guideBuyMoveObj,iTween.Hash("position",guideBuyObj.transform.position,"time",1f));
 	}
 
 	private IEnumerator ShowBuyFreeBike()

@@ -54,8 +54,7 @@ public class UIShowBikeWnd : WWindow {
 
             PlayerData.instance.curUseVehicle = _curVehicleCfg.id;
 			GaragePanel.instance.Refresh (PlayerData.instance.curUseVehicle);
-			VehicleCfgInfo vci = VehicleManager.instance.GetVehicleInfo (PlayerData.instance.curUseVehicle);
-			GaragePanel.instance.LoadMotor (vci);
+			GaragePanel.instance.LoadMotor (VehicleManager.instance.GetVehicleInfo (PlayerData.instance.curUseVehicle));
 		}
 	}
 
