@@ -296,18 +296,18 @@ public class MainPanel : MonoBehaviour
         dailyPanel.GetGameObject().GetComponent<UIDailyPanel>().OnClose();
         DailyPrizeManager.instance.TakeDailyPrize(itemID);
         StartCoroutine(ShowCoinEffect());
-        StartCoroutine(ShowDimondEffect());
+        StartCoroutine(ShowDiamondEffect());
     }
 
     IEnumerator ShowCoinEffect()
     {
-        int i = PlayerData.instance.gold;
+        int shownGold = PlayerData.instance.gold;
         // The balance is credited in full before the animation starts; the loop below only counts
         // the displayed number up toward it.
         PlayerData.instance.gold = PlayerData.instance.gold + _addGold;
         PlayerData.instance.totalGold = PlayerData.instance.totalGold + _addGold;
 
-        while (i != PlayerData.instance.gold)
+        while (shownGold != PlayerData.instance.gold)
         {
             SoundManger.instance.PlayCoinCount(true);
             // 1 / deltaTime is the frame rate. Above one unit per frame the counter moves by 5 *
@@ -315,13 +315,13 @@ public class MainPanel : MonoBehaviour
             // frame. Example: at 60 fps, 300 gold moves 25 per frame and takes 12 frames.
             if (_addGold > 1 / Time.deltaTime)
             {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.gold, 5 * _addGold * Time.deltaTime);
+                shownGold = (int)Mathf.MoveTowards(shownGold, PlayerData.instance.gold, 5 * _addGold * Time.deltaTime);
             }
             else
             {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.gold, 1);
+                shownGold = (int)Mathf.MoveTowards(shownGold, PlayerData.instance.gold, 1);
             }
-            this.txtCoin.text = i + "";
+            this.txtCoin.text = shownGold + "";
             // WaitForSeconds uses the last frame's deltaTime, so the loop advances roughly once
             // per frame.
             yield return new WaitForSeconds(Time.deltaTime);
@@ -329,24 +329,24 @@ public class MainPanel : MonoBehaviour
         SoundManger.instance.PlayCoinCount(false);
     }
 
-    IEnumerator ShowDimondEffect()
+    IEnumerator ShowDiamondEffect()
     {
-        int i = PlayerData.instance.diamond;
+        int shownDiamond = PlayerData.instance.diamond;
         PlayerData.instance.diamond = PlayerData.instance.diamond + _addDiamond;
         PlayerData.instance.totalDiamond = PlayerData.instance.totalDiamond + _addDiamond;
 
-        while (i != PlayerData.instance.diamond)
+        while (shownDiamond != PlayerData.instance.diamond)
         {
             SoundManger.instance.PlayCoinCount(true);
             if (_addDiamond > 1 / Time.deltaTime)
             {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.diamond, 5 * _addDiamond * Time.deltaTime);
+                shownDiamond = (int)Mathf.MoveTowards(shownDiamond, PlayerData.instance.diamond, 5 * _addDiamond * Time.deltaTime);
             }
             else
             {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.diamond, 1);
+                shownDiamond = (int)Mathf.MoveTowards(shownDiamond, PlayerData.instance.diamond, 1);
             }
-            this.txtDiamond.text = i + "";
+            this.txtDiamond.text = shownDiamond + "";
             yield return new WaitForSeconds(Time.deltaTime);
         }
         SoundManger.instance.PlayCoinCount(false);
@@ -387,9 +387,9 @@ public class MainPanel : MonoBehaviour
         WPanelInterface ui = TSingleton<UIManagerT>.Singleton.ShowWindow("FreeCoinsWindowPanel");
         ui.GetGameObject().GetComponent<UICommonWnd>().Show("免费金币", delegate ()
         {
-            Dictionary<string, string> m_Paramters = new Dictionary<string, string>();
-            m_Paramters.Add("Temp", "ADDMONEY");
-            AdManager.instance.curAd.OnEvent("PlayVideo", m_Paramters);
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+            parameters.Add("Temp", "ADDMONEY");
+            AdManager.instance.curAd.OnEvent("PlayVideo", parameters);
             //看视频得的金币 调用视频1
             AdManager.instance.PlayLorroFenVideo(AdManager.ADDMONEY_TYPE, QiXunAd.PAGE_GIFT,
                 delegate (int succ)
@@ -753,13 +753,13 @@ public class MainPanel : MonoBehaviour
       
         // Measured against local time (DateTime.Now), while the novice and lucky timers use
         // UtcNow; anything that writes specailPackageTime must use the same clock.
-        TimeSpan ts1 = PlayerData.instance.specailPackageTime - DateTime.Now;
+        TimeSpan timeLeft = PlayerData.instance.specailPackageTime - DateTime.Now;
 
         // When no offer is pending, a countdown that has run out makes one available and resets
         // the shop-open and cancel counters that gate it.
         if (!PlayerData.instance.haveSpecailPackage && canBuy)
         {
-            if (ts1.TotalSeconds <= 0)
+            if (timeLeft.TotalSeconds <= 0)
             {
                 PlayerData.instance.haveSpecailPackage = true;
                 PlayerData.instance.totalOpenPayKey = 0;
@@ -789,16 +789,16 @@ public class MainPanel : MonoBehaviour
                 }
             }
         }
-        ts1 = PlayerData.instance.specailPackageTime - DateTime.Now;
+        timeLeft = PlayerData.instance.specailPackageTime - DateTime.Now;
 
         if (PlayerData.instance.showSpecialIapIcon)
         {
             spacialIapObj.SetActive(true);
             txtSpecialTime.gameObject.SetActive(true);
 
-            if (ts1.TotalSeconds > 0 && PlayerData.instance.haveSpecailPackage)
+            if (timeLeft.TotalSeconds > 0 && PlayerData.instance.haveSpecailPackage)
             {
-                txtSpecialTime.text = ((int)ts1.TotalHours).ToString("00") + " : " + ts1.Minutes.ToString("00") + " : " + ts1.Seconds.ToString("00");
+                txtSpecialTime.text = ((int)timeLeft.TotalHours).ToString("00") + " : " + timeLeft.Minutes.ToString("00") + " : " + timeLeft.Seconds.ToString("00");
 
                 // The +5 shifts this pulse five seconds away from the other badges, which start on
                 // seconds divisible by 10.
@@ -840,10 +840,10 @@ public class MainPanel : MonoBehaviour
             noviceIapObj.SetActive(true);
             this.txtNoviceTime.gameObject.SetActive(true);
             // The novice offer lasts two days from first start, measured in UTC.
-            TimeSpan ts1 = PlayerData.instance.firstStartTime.AddDays(2) - DateTime.UtcNow;
-            if (ts1.TotalSeconds > 0)
+            TimeSpan timeLeft = PlayerData.instance.firstStartTime.AddDays(2) - DateTime.UtcNow;
+            if (timeLeft.TotalSeconds > 0)
             {
-                txtNoviceTime.text = ((int)ts1.TotalHours).ToString("00") + " : " + ts1.Minutes.ToString("00") + " : " + ts1.Seconds.ToString("00");
+                txtNoviceTime.text = ((int)timeLeft.TotalHours).ToString("00") + " : " + timeLeft.Minutes.ToString("00") + " : " + timeLeft.Seconds.ToString("00");
 
                 if (DateTime.UtcNow.Second % 10 == 0)
                 {
@@ -871,14 +871,14 @@ public class MainPanel : MonoBehaviour
 
     private void GoldPackageCountDown()
     {
-        TimeSpan ts1 = PlayerData.instance.goldPackageTime - DateTime.Now;
+        TimeSpan timeLeft = PlayerData.instance.goldPackageTime - DateTime.Now;
         if (PlayerData.instance.goldPackageIap)
         {
             goldPackageObj.SetActive(true);
             this.txtGoldPackageTime.gameObject.SetActive(true);
-            if (ts1.TotalSeconds > 0)
+            if (timeLeft.TotalSeconds > 0)
             {
-                txtGoldPackageTime.text = ((int)ts1.TotalHours).ToString("00") + " : " + ts1.Minutes.ToString("00") + " : " + ts1.Seconds.ToString("00");
+                txtGoldPackageTime.text = ((int)timeLeft.TotalHours).ToString("00") + " : " + timeLeft.Minutes.ToString("00") + " : " + timeLeft.Seconds.ToString("00");
 
                 if (DateTime.UtcNow.Second % 10 == 0)
                 {
@@ -902,7 +902,7 @@ public class MainPanel : MonoBehaviour
         {
             goldPackageObj.SetActive(false);
             this.txtGoldPackageTime.gameObject.SetActive(false);
-            if (ts1.TotalSeconds < 0 && VehicleManager.instance.IsShowGlodPackage())
+            if (timeLeft.TotalSeconds < 0 && VehicleManager.instance.IsShowGlodPackage())
             {
                 PlayerData.instance.goldPackageIap = true;
                 PlayerData.instance.showgoldPackage = true;
@@ -917,11 +917,11 @@ public class MainPanel : MonoBehaviour
         {
             // The lucky button stays disabled while its UTC timer runs and unlocks only after more
             // than three levels are unlocked.
-            TimeSpan ts1 = PlayerData.instance.luckyTaskTime - DateTime.UtcNow;
-            if (ts1.TotalSeconds > 0)
+            TimeSpan timeLeft = PlayerData.instance.luckyTaskTime - DateTime.UtcNow;
+            if (timeLeft.TotalSeconds > 0)
             {
                 txtLuckyTime.gameObject.SetActive(true);
-                txtLuckyTime.text = ((int)ts1.TotalHours).ToString("00") + " : " + ts1.Minutes.ToString("00") + " : " + ts1.Seconds.ToString("00");
+                txtLuckyTime.text = ((int)timeLeft.TotalHours).ToString("00") + " : " + timeLeft.Minutes.ToString("00") + " : " + timeLeft.Seconds.ToString("00");
                 luckyObj.GetComponent<Button>().interactable = false;
             }
             else
@@ -947,7 +947,7 @@ public class MainPanel : MonoBehaviour
         }
     }
 
-    private bool ShowChristmasPanel()
+    private bool CanShowChristmasPanel()
     {
         // A PlayerPrefs key per year hides the Christmas offer for the rest of that year once the
         // key exists.
@@ -971,7 +971,7 @@ public class MainPanel : MonoBehaviour
 
     private void ChristmasCountDown()
     {
-        if (ShowChristmasPanel())
+        if (CanShowChristmasPanel())
         {
             string timestr = DateTime.Now.Year + "1226";
             DateTime dt = DateTime.ParseExact(timestr, "yyyyMMdd", CultureInfo.CurrentCulture);
@@ -998,7 +998,7 @@ public class MainPanel : MonoBehaviour
         }
     }
 
-    private bool ShowLiuyiPanel()
+    private bool CanShowLiuyiPanel()
     {
         string key = "LiuyiYear" + DateTime.Now.Year;
         if (PlayerPrefs.HasKey(key))
@@ -1019,7 +1019,7 @@ public class MainPanel : MonoBehaviour
 
     private void LiuyiCountDown()
     {
-        if (ShowLiuyiPanel() && canBuy)
+        if (CanShowLiuyiPanel() && canBuy)
         {
             DateTime dt = new DateTime(DateTime.Now.Year, 6, 4);
             TimeSpan ts = dt - DateTime.Now;
@@ -1075,11 +1075,11 @@ public class MainPanel : MonoBehaviour
         // the 10–14 or 17–20 hour windows that SpecialPackageCountDown uses to reopen the offer,
         // counted from the offer time if it is still ahead, otherwise from now.
         int seconds = 0;
-        TimeSpan ts1 = PlayerData.instance.specailPackageTime - DateTime.Now;
-        if (ts1.TotalSeconds > 0)
+        TimeSpan timeLeft = PlayerData.instance.specailPackageTime - DateTime.Now;
+        if (timeLeft.TotalSeconds > 0)
         {
             int h = PlayerData.instance.specailPackageTime.Hour;
-            seconds = (int)ts1.TotalSeconds;
+            seconds = (int)timeLeft.TotalSeconds;
             if (h > 19)
             {
                 // Example: an offer due at 21:30:00 adds 86400 - 77400 + 36000 = 45000 s on top of
@@ -1114,7 +1114,7 @@ public class MainPanel : MonoBehaviour
             int Hour = DateTime.Now.Hour;
             // The offer time has already passed, so this negative value is always overwritten by
             // one of the branches below.
-            seconds = (int)ts1.TotalSeconds;
+            seconds = (int)timeLeft.TotalSeconds;
             if (Hour > 19)
             {
                 // After 19:59, wait until 10:00 the next day, e.g. 22:00:00 gives 86400 - 79200 +

@@ -25,7 +25,7 @@ public class UIChristmasPanel : WWindow {
 
     }
 
-    private bool ShowChristmasPanel() 
+    private bool CanShowChristmasPanel() 
     {
         // One PlayerPrefs key per calendar year; once it exists, the offer never shows again that
         // year.
@@ -48,19 +48,19 @@ public class UIChristmasPanel : WWindow {
 
     void FixedUpdate() 
     {
-        if (ShowChristmasPanel())
+        if (CanShowChristmasPanel())
         {
             // The countdown targets midnight at the start of 26 December of the current year, the
             // first moment after the window.
-            string year = System.DateTime.Now.Year + "1226";
-            System.DateTime threadTime = System.DateTime.ParseExact(year, "yyyyMMdd",
+            string endDateText = System.DateTime.Now.Year + "1226";
+            System.DateTime offerEnd = System.DateTime.ParseExact(endDateText, "yyyyMMdd",
                                        System.Globalization.CultureInfo.CurrentCulture);
-            TimeSpan ts1 = threadTime - System.DateTime.Now;
+            TimeSpan timeLeft = offerEnd - System.DateTime.Now;
             // Hours use TotalHours so the count can exceed 24, e.g. 50 h 5 m 9 s shows as "50 : 05
             // : 09".
-            txtTime.text = ((int)ts1.TotalHours).ToString().PadLeft(2,'0') 
-                + " : " + ts1.Minutes.ToString().PadLeft(2, '0') 
-                + " : " + ts1.Seconds.ToString().PadLeft(2, '0');
+            txtTime.text = ((int)timeLeft.TotalHours).ToString().PadLeft(2,'0') 
+                + " : " + timeLeft.Minutes.ToString().PadLeft(2, '0') 
+                + " : " + timeLeft.Seconds.ToString().PadLeft(2, '0');
         }
         else 
         {

@@ -74,7 +74,7 @@ public class UIDailyItem : MonoBehaviour
         _addDiamond = diamond;
         // The fly effect ends at the DailyPanel window's goldFlyEndPos, so that window must be
         // open.
-        PlayGoldEffectAndAddGlold(btnTake.transform.position, ClientCore.TSingleton<ClientCore.UIManagerT>.Singleton.GetWindow("DailyPanel").GetGameObject().GetComponent<UIDailyPanel>().goldFlyEndPos.position);
+        PlayGoldEffectAndAddGold(btnTake.transform.position, ClientCore.TSingleton<ClientCore.UIManagerT>.Singleton.GetWindow("DailyPanel").GetGameObject().GetComponent<UIDailyPanel>().goldFlyEndPos.position);
     }
 
     private void OnDidTakeBike(DailyPrizeItem item) {
@@ -85,7 +85,7 @@ public class UIDailyItem : MonoBehaviour
         MainPanel.instance.TakeDailyHaveBikeItem(item);
     }
 
-    private void PlayGoldEffectAndAddGlold(Vector3 startPoint, Vector3 endPoint) {
+    private void PlayGoldEffectAndAddGold(Vector3 startPoint, Vector3 endPoint) {
         goldFlyeffect = ClientCore.TSingleton<ClientCore.PrefabPoolManager>.Singleton.SpawnObject("EffectCanvas", ClientCore.PREFAB_TYPE.EFFECT);
         goldFlyeffect.transform.position = startPoint;
         goldFlyeffect.transform.SetParent(ClientCore.TSingleton<ClientCore.UIManagerT>.Singleton.GetWindow("DailyPanel").GetGameObject().transform);

@@ -21,16 +21,16 @@ public class UILiuYiIapPanel : WWindow {
     }
     void FixedUpdate()
     {
-        if (!ShowLiuyiPanel())
+        if (!CanShowLiuyiPanel())
         {
             OnClose();
         }
     }
 
-    private bool ShowLiuyiPanel()
+    private bool CanShowLiuyiPanel()
     {
-        string _key = "LiuyiYear" + System.DateTime.Now.Year;
-        if (PlayerPrefs.HasKey(_key))
+        string key = "LiuyiYear" + System.DateTime.Now.Year;
+        if (PlayerPrefs.HasKey(key))
         {
             return false;
         }

@@ -195,11 +195,11 @@ public class UINewBie : WWindow
         InvokeRepeating("PlayTxtPress", 1f, 0.1f);
     }
 
-    void ShowNiceJobWithStr(string str, float lateTime, float repeatRate)
+    void ShowNiceJobWithStr(string str, float delay, float repeatRate)
     {
         nicejobGo.gameObject.SetActive(true);
         nicejobGo.text = str;
-        InvokeRepeating("PlayNiceJob", lateTime, repeatRate);
+        InvokeRepeating("PlayNiceJob", delay, repeatRate);
     }
 
     public void PlayNiceJob()
@@ -246,7 +246,7 @@ public class UINewBie : WWindow
     /// repeating invoke and speeds up the countdown.
     /// </summary>
     int _fadeoutTime = 10;
-    int _fadeoutTime2 = 20;
+    int _titleFadeoutTime = 20;
 
     IEnumerator StartCountdownAndRun(Image imgTitle, float waitTime, bool ignoreTimeScale)
     {
@@ -254,10 +254,10 @@ public class UINewBie : WWindow
         {
             // Twenty ticks of 0.1 s fade the title by 0.05 each, about 2 s total, then the next
             // step's title is shown.
-            _fadeoutTime2--;
-            if (_fadeoutTime2 == 0)
+            _titleFadeoutTime--;
+            if (_titleFadeoutTime == 0)
             {
-                _fadeoutTime2 = 20;
+                _titleFadeoutTime = 20;
                 imgTitle.gameObject.SetActive(false);
                 if(_step == 2)
                 {

@@ -60,14 +60,14 @@ public class UISetting : WWindow
         {
             // In test builds the input must be "command number", e.g. "gold 500"; anything else
             // shows the format error.
-            string[] testEvns = nameInput.text.Split(' ');
-            if (testEvns.Length == 2)
+            string[] commandParts = nameInput.text.Split(' ');
+            if (commandParts.Length == 2)
             {
                 // int.Parse throws on a non-number second word, so that case gets no error
                 // message.
-                int val = int.Parse(testEvns[1].Trim());
+                int val = int.Parse(commandParts[1].Trim());
 
-                if (testEvns[0].Equals("open"))
+                if (commandParts[0].Equals("open"))
                 {
                     // "open N" unlocks levels 2 to N+1 and makes level N+1 current.
                     for (int i = 1; i <= val; ++i)
@@ -76,11 +76,11 @@ public class UISetting : WWindow
                     }
                     PlayerData.instance.curLevel = val + 1;
                 }
-                else if (testEvns[0].Equals("pay"))
+                else if (commandParts[0].Equals("pay"))
                 {
                     PlayerData.instance.diamond += val;
                 }
-                else if (testEvns[0].Equals("gold"))
+                else if (commandParts[0].Equals("gold"))
                 {
                     PlayerData.instance.gold += val;
                 }
