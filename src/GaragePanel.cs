@@ -85,7 +85,7 @@ public class GaragePanel : MonoBehaviour
 
     IapInfo carIapInfo;
 
-    private bool _haveCurBie = true;
+    private bool _haveCurBike = true;
 
     private bool isOnAttrUP;
 
@@ -124,16 +124,16 @@ public class GaragePanel : MonoBehaviour
             _deform.enabled = true;
         }
         
-        var tryUseCar = VehicleManager.instance.GetVehicleInfoWithPlayerExp();
+        var suggestedVehicle = VehicleManager.instance.GetVehicleInfoWithPlayerExp();
 
 
         // After a purchase elsewhere, the garage opens on the bike suggested for the player's
         // level and clears the flag, so this happens only once.
-        if (tryUseCar != null && PlayerData.instance.buyBike)
+        if (suggestedVehicle != null && PlayerData.instance.buyBike)
         {
             PlayerData.instance.buyBike = false;
-            Refresh(tryUseCar.id);
-            _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(tryUseCar.id);
+            Refresh(suggestedVehicle.id);
+            _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(suggestedVehicle.id);
             _curMotor = PlayerData.instance.curPreviewMotor;
             LoadMotor ( _curVehicleCfg);
         }else if (PlayerData.instance.newBieBuyMotor)
@@ -274,7 +274,7 @@ public class GaragePanel : MonoBehaviour
             txtNeedLevel.text = Language.instance.GetText(68) + " " + _curVehicleCfg.level;
             if (boughtVehicle != null)
             {
-                _haveCurBie = true;
+                _haveCurBike = true;
                 btnPlay.interactable = true;
                 txtNeedLevel.gameObject.SetActive(false);
                 _curVehicle = boughtVehicle;
@@ -323,7 +323,7 @@ public class GaragePanel : MonoBehaviour
                 }
   
                 #endregion
-                _haveCurBie = false;
+                _haveCurBike = false;
                 btnPlay.interactable = false;
                 txtNoviceTip.gameObject.SetActive(false);
                 // Bikes 5 and 10 cannot be bought with gold. They are sold only as IAP packages,
@@ -410,7 +410,7 @@ public class GaragePanel : MonoBehaviour
                 _lerp = false;
         }
 
-        upDot.SetActive(_haveCurBie && VehicleManager.instance.CanUpGrade());
+        upDot.SetActive(_haveCurBike && VehicleManager.instance.CanUpGrade());
         gloveDot.SetActive(VehicleManager.instance.CanBuyGlove());
 
         DisposeFreeBike();
@@ -426,15 +426,15 @@ public class GaragePanel : MonoBehaviour
             {
                 // The free bike lasts 24 hours from when it was taken. Once the remaining time is
                 // no longer positive, the bike is taken back and the screen is rebuilt.
-                TimeSpan timeSinceLast =  PlayerData.instance.takeDailyBikeTime.AddDays(1) - DateTime.UtcNow;
-                if (timeSinceLast.TotalSeconds > 0)
+                TimeSpan timeLeft =  PlayerData.instance.takeDailyBikeTime.AddDays(1) - DateTime.UtcNow;
+                if (timeLeft.TotalSeconds > 0)
                 {
                     freeBikeTime.gameObject.SetActive(true);
                     // TotalHours is cast to int rather than using Hours, so a span of a day or
                     // more would show 24 or more instead of wrapping around to 0.
-                    freeBikeTime.text = "剩余使用时间 " + ((int) (timeSinceLast.TotalHours)).ToString().PadLeft(2, '0') + " : "
-                                        + timeSinceLast.Minutes.ToString().PadLeft(2,'0') + " : "
-                                        + timeSinceLast.Seconds.ToString().PadLeft(2,'0');
+                    freeBikeTime.text = "剩余使用时间 " + ((int) (timeLeft.TotalHours)).ToString().PadLeft(2, '0') + " : "
+                                        + timeLeft.Minutes.ToString().PadLeft(2,'0') + " : "
+                                        + timeLeft.Seconds.ToString().PadLeft(2,'0');
                 }
                 else
                 {
@@ -454,13 +454,13 @@ public class GaragePanel : MonoBehaviour
             {
                 // This is the same 24-hour window as the daily bike, measured from the time the
                 // special package key was used. Bike 10 is the only bike it applies to.
-                TimeSpan timeSinceLast =  PlayerData.instance.useSpecialPackageBikeTimeKey.AddDays(1) - DateTime.UtcNow;
-                if (timeSinceLast.TotalSeconds > 0)
+                TimeSpan timeLeft =  PlayerData.instance.useSpecialPackageBikeTimeKey.AddDays(1) - DateTime.UtcNow;
+                if (timeLeft.TotalSeconds > 0)
                 {
                     freeBikeTime.gameObject.SetActive(true);
-                    freeBikeTime.text = "剩余使用时间 " + ((int) (timeSinceLast.TotalHours)).ToString().PadLeft(2, '0') + " : "
-                                        + timeSinceLast.Minutes.ToString().PadLeft(2,'0') + " : "
-                                        + timeSinceLast.Seconds.ToString().PadLeft(2,'0');
+                    freeBikeTime.text = "剩余使用时间 " + ((int) (timeLeft.TotalHours)).ToString().PadLeft(2, '0') + " : "
+                                        + timeLeft.Minutes.ToString().PadLeft(2,'0') + " : "
+                                        + timeLeft.Seconds.ToString().PadLeft(2,'0');
                 }
                 else
                 {
@@ -676,9 +676,9 @@ public class GaragePanel : MonoBehaviour
         PlayerData.instance.gold -= _curVehicleCfg.gold;
         PlayerData.instance.Save();
 
-        Dictionary<string, string> seq = new Dictionary<string, string>();
-        seq.Add("Temp", "Fourth");
-        AdManager.instance.curAd.OnEvent("NewBie",seq);
+        Dictionary<string, string> props = new Dictionary<string, string>();
+        props.Add("Temp", "Fourth");
+        AdManager.instance.curAd.OnEvent("NewBie",props);
         AdManager.instance.curAd.Buy(_curVehicleCfg.name,1,_curVehicleCfg.gold);
         
         guideBuyMotor.SetActive(false);
@@ -805,18 +805,18 @@ public class GaragePanel : MonoBehaviour
             {
 
                 PlayerData.instance.newBieBuyMotor = false;   
-                Dictionary<string, string> seq = new Dictionary<string, string>();
-                seq.Add("Temp", "Fifth");
-                AdManager.instance.curAd.OnEvent("NewBie",seq);
+                Dictionary<string, string> props = new Dictionary<string, string>();
+                props.Add("Temp", "Fifth");
+                AdManager.instance.curAd.OnEvent("NewBie",props);
             }
             else
             {
             
-                Dictionary<string, string> seq = new Dictionary<string, string>();
-                seq["MotorId"] = _curVehicleCfg.id + string.Empty;
-                seq["UPType"] = "SystemGuide";
-                seq["CurLevel"] = PlayerData.instance.GetLastUnlockLevel() + "";
-                AdManager.instance.curAd.OnEvent("UPMotorAttribute",seq);
+                Dictionary<string, string> props = new Dictionary<string, string>();
+                props["MotorId"] = _curVehicleCfg.id + string.Empty;
+                props["UPType"] = "SystemGuide";
+                props["CurLevel"] = PlayerData.instance.GetLastUnlockLevel() + "";
+                AdManager.instance.curAd.OnEvent("UPMotorAttribute",props);
                 
             }
 
@@ -842,11 +842,11 @@ public class GaragePanel : MonoBehaviour
                 {
                     MainPanel.instance.changebike = true;
                 }
-                Dictionary<string, string> seq = new Dictionary<string, string>();
-                seq["MotorId"] = _curVehicleCfg.id + string.Empty;
-                seq["UPType"] = "Player";
-                seq["CurLevel"] = PlayerData.instance.GetLastUnlockLevel() + "";
-                AdManager.instance.curAd.OnEvent("UPMotorAttribute",seq);
+                Dictionary<string, string> props = new Dictionary<string, string>();
+                props["MotorId"] = _curVehicleCfg.id + string.Empty;
+                props["UPType"] = "Player";
+                props["CurLevel"] = PlayerData.instance.GetLastUnlockLevel() + "";
+                AdManager.instance.curAd.OnEvent("UPMotorAttribute",props);
             }
         }
         
@@ -898,9 +898,9 @@ public class GaragePanel : MonoBehaviour
         {
             if (AdManager.instance.curAd.HasVideo("free") && !PlayerData.instance.noAds)
             {
-                Dictionary<string, string> seq = new Dictionary<string, string>();
-                seq.Add("Temp", "ADDMONEY");
-                AdManager.instance.curAd.OnEvent("PlayVideo", seq);
+                Dictionary<string, string> props = new Dictionary<string, string>();
+                props.Add("Temp", "ADDMONEY");
+                AdManager.instance.curAd.OnEvent("PlayVideo", props);
                 AdManager.instance.PlayLorroFenVideo(AdManager.ADDMONEY_TYPE, QiXunAd.PAGE_GIFT, delegate(int succ)
                 {
                 }, delegate(int fail)

@@ -30,9 +30,9 @@ public class IapInfos : WWindow
     private GameObject keyIap;
     private GameObject lifeIap;
 
-    private float dis;
+    private float slotGap;
 
-    private float dis2;
+    private float slotWidth;
 
     public void CheckForButton()
 	{
@@ -71,11 +71,11 @@ public class IapInfos : WWindow
         lifeIap = GameObject.Find("motorlife_Iap");
 
         // Horizontal gap between the right slot and the life slot. Items shift by half of it per
-        // removed slot, so one removal moves the rest by dis/2 each way.
-        dis = rightIap.transform.position.x - lifeIap.transform.position.x;
+        // removed slot, so one removal moves the rest by slotGap/2 each way.
+        slotGap = rightIap.transform.position.x - lifeIap.transform.position.x;
         // Width of one slot. Content shrinks by this much for each hidden slot, which assumes
         // every slot is as wide as the life node.
-        dis2 = lifeIap.GetComponent<RectTransform>().sizeDelta.x;
+        slotWidth = lifeIap.GetComponent<RectTransform>().sizeDelta.x;
 
         IapNode[] nodes = midIap.GetComponentsInChildren<IapNode>(true);
         Debug.Log(nodes.Length);
@@ -114,15 +114,15 @@ public class IapInfos : WWindow
                     rightIap.SetActive(false);
                 }
 
-                content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - dis2
+                content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - slotWidth
                     , content.GetComponent<RectTransform>().sizeDelta.y);
 
                 // Left-side items move right by half the gap and key moves left by half, so the
                 // row closes in from both sides.
-                midIap.transform.position = new Vector3(midIap.transform.position.x + dis / 2, midIap.transform.position.y, midIap.transform.position.z);
-                leftIap.transform.position = new Vector3(leftIap.transform.position.x + dis / 2, leftIap.transform.position.y, leftIap.transform.position.z);
-                lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
-                keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis / 2, keyIap.transform.position.y, keyIap.transform.position.z);
+                midIap.transform.position = new Vector3(midIap.transform.position.x + slotGap / 2, midIap.transform.position.y, midIap.transform.position.z);
+                leftIap.transform.position = new Vector3(leftIap.transform.position.x + slotGap / 2, leftIap.transform.position.y, leftIap.transform.position.z);
+                lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + slotGap / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
+                keyIap.transform.position = new Vector3(keyIap.transform.position.x - slotGap / 2, keyIap.transform.position.y, keyIap.transform.position.z);
             }
             else
             {
@@ -146,23 +146,23 @@ public class IapInfos : WWindow
                 }
 
                 // Both the left and right slots are gone, so the content loses two slot widths.
-                content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - 2 * dis2
+                content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - 2 * slotWidth
                     , content.GetComponent<RectTransform>().sizeDelta.y);
 
                 // Key moves the full gap, unlike the single-removal cases, which move it by half.
-                keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis, keyIap.transform.position.y, keyIap.transform.position.z);
+                keyIap.transform.position = new Vector3(keyIap.transform.position.x - slotGap, keyIap.transform.position.y, keyIap.transform.position.z);
             }
             else
             {
                 rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.doubleCoinID));
-                content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - dis2
+                content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - slotWidth
                     , content.GetComponent<RectTransform>().sizeDelta.y);
 
                 // Only the left slot is hidden, so everything else slides left by half the gap.
-                midIap.transform.position = new Vector3(midIap.transform.position.x - dis / 2, midIap.transform.position.y, midIap.transform.position.z);
-                rightIap.transform.position = new Vector3(rightIap.transform.position.x - dis / 2, rightIap.transform.position.y, rightIap.transform.position.z);
-                keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis / 2, keyIap.transform.position.y, keyIap.transform.position.z);
-                lifeIap.transform.position = new Vector3(lifeIap.transform.position.x - dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
+                midIap.transform.position = new Vector3(midIap.transform.position.x - slotGap / 2, midIap.transform.position.y, midIap.transform.position.z);
+                rightIap.transform.position = new Vector3(rightIap.transform.position.x - slotGap / 2, rightIap.transform.position.y, rightIap.transform.position.z);
+                keyIap.transform.position = new Vector3(keyIap.transform.position.x - slotGap / 2, keyIap.transform.position.y, keyIap.transform.position.z);
+                lifeIap.transform.position = new Vector3(lifeIap.transform.position.x - slotGap / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
             }
         }
     }
@@ -173,7 +173,7 @@ public class IapInfos : WWindow
     /// </summary>
     public void NoDoubleCoinIap()
     {
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - dis2
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - slotWidth
             , content.GetComponent<RectTransform>().sizeDelta.y);
         rightIap.SetActive(false);
        
@@ -182,16 +182,16 @@ public class IapInfos : WWindow
         if (leftIap != null)
         {
            
-            midIap.transform.position = new Vector3(midIap.transform.position.x + dis / 2, midIap.transform.position.y, midIap.transform.position.z);
-            leftIap.transform.position = new Vector3(leftIap.transform.position.x + dis / 2, leftIap.transform.position.y, leftIap.transform.position.z);
-            keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis / 2, keyIap.transform.position.y, keyIap.transform.position.z);
-            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
+            midIap.transform.position = new Vector3(midIap.transform.position.x + slotGap / 2, midIap.transform.position.y, midIap.transform.position.z);
+            leftIap.transform.position = new Vector3(leftIap.transform.position.x + slotGap / 2, leftIap.transform.position.y, leftIap.transform.position.z);
+            keyIap.transform.position = new Vector3(keyIap.transform.position.x - slotGap / 2, keyIap.transform.position.y, keyIap.transform.position.z);
+            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + slotGap / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
         }
         else
         {
-            midIap.transform.position = new Vector3(midIap.transform.position.x + dis / 2, midIap.transform.position.y, midIap.transform.position.z);
-            keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis / 2, keyIap.transform.position.y, keyIap.transform.position.z);
-            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
+            midIap.transform.position = new Vector3(midIap.transform.position.x + slotGap / 2, midIap.transform.position.y, midIap.transform.position.z);
+            keyIap.transform.position = new Vector3(keyIap.transform.position.x - slotGap / 2, keyIap.transform.position.y, keyIap.transform.position.z);
+            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x + slotGap / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
         }
     }
 
@@ -210,16 +210,16 @@ public class IapInfos : WWindow
         {
             leftIap.SetActive(false);
 
-            content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - dis2
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x - slotWidth
                 , content.GetComponent<RectTransform>().sizeDelta.y);
 
-            midIap.transform.position = new Vector3(midIap.transform.position.x - dis / 2, midIap.transform.position.y, midIap.transform.position.z);
+            midIap.transform.position = new Vector3(midIap.transform.position.x - slotGap / 2, midIap.transform.position.y, midIap.transform.position.z);
             if (rightIap != null)
             {
-                rightIap.transform.position = new Vector3(rightIap.transform.position.x - dis / 2, rightIap.transform.position.y, rightIap.transform.position.z);
+                rightIap.transform.position = new Vector3(rightIap.transform.position.x - slotGap / 2, rightIap.transform.position.y, rightIap.transform.position.z);
             }
-            keyIap.transform.position = new Vector3(keyIap.transform.position.x - dis / 2, keyIap.transform.position.y, keyIap.transform.position.z);
-            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x - dis / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
+            keyIap.transform.position = new Vector3(keyIap.transform.position.x - slotGap / 2, keyIap.transform.position.y, keyIap.transform.position.z);
+            lifeIap.transform.position = new Vector3(lifeIap.transform.position.x - slotGap / 2, lifeIap.transform.position.y, lifeIap.transform.position.z);
         }
     }
 

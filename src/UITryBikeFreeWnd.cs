@@ -8,7 +8,7 @@ public class UITryBikeFreeWnd : WWindow
 {
 	private static UITryBikeFreeWnd _instance;
 	private VehicleCfgInfo _curVehicleCfg;
-    private IapInfo _curVehicleIapInof;
+    private IapInfo _curVehicleIapInfo;
 
     private TryFreeBkeState _curState;
 
@@ -31,7 +31,7 @@ public class UITryBikeFreeWnd : WWindow
 
     public AnimationTools animation;
 
-    DateTime leftTime;
+    DateTime endTime;
 
     void Awake()
     {
@@ -45,12 +45,12 @@ public class UITryBikeFreeWnd : WWindow
     /// <summary>
     /// The state picks which widgets show and what OnSure and OnExit do.
     /// </summary>
-    public void ShowCar(string title, string mes, string btntxt, int bikeID, TryFreeBkeState sta)
+    public void ShowCar(string title, string mes, string btntxt, int bikeID, TryFreeBkeState state)
     {
-        _curState = sta;
+        _curState = state;
         _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(bikeID);
         // The purchase entry for a bike is looked up at the bike ID plus 30.
-        _curVehicleIapInof = IapManager.instance.GetIapInfoFromID(bikeID + 30);
+        _curVehicleIapInfo = IapManager.instance.GetIapInfoFromID(bikeID + 30);
         vehicleSprie.sprite = vehicleSprites[bikeID - 1];
 
         txtTitle.text = title;
@@ -92,10 +92,10 @@ public class UITryBikeFreeWnd : WWindow
             txttime.gameObject.SetActive(true);
             priceOffSprie.gameObject.SetActive(true);
 
-            txtprice.text = "￥ " + _curVehicleIapInof.price;
-            txtoldprice.text = "￥ " + _curVehicleIapInof.oldPrice;
+            txtprice.text = "￥ " + _curVehicleIapInfo.price;
+            txtoldprice.text = "￥ " + _curVehicleIapInfo.oldPrice;
             // Buy state gives a 60 second countdown, after which FixedUpdate hides the window.
-            leftTime = DateTime.Now.AddSeconds(60);
+            endTime = DateTime.Now.AddSeconds(60);
             txttime.text = "倒计时 : 01:00";
         }
     }
@@ -104,13 +104,13 @@ public class UITryBikeFreeWnd : WWindow
     {
         if (_curState == TryFreeBkeState.Buy)
         {
-            var disT = leftTime - DateTime.Now;
+            var timeLeft = endTime - DateTime.Now;
 
-            if (disT.TotalSeconds > 0)
+            if (timeLeft.TotalSeconds > 0)
             {
                 // Only seconds are shown, which holds because the countdown never exceeds 60
                 // seconds.
-                txttime.text = "倒计时 : 00:" + disT.Seconds.ToString().PadLeft(2, '0');
+                txttime.text = "倒计时 : 00:" + timeLeft.Seconds.ToString().PadLeft(2, '0');
             }
             else
             {
@@ -139,12 +139,12 @@ public class UITryBikeFreeWnd : WWindow
 			// the counters are reset and this window closes.
 			AdManager.instance.PlayLorroFenVideo(AdManager.FREEBIKE_TYPE, AlneNorAd.PAGE_GIFT, (int succ) => {
 
-				VehicleCfgInfo tempVehicleCfg = VehicleManager.instance.GetFreeVehicleInfo();
+				VehicleCfgInfo freeVehicleCfg = VehicleManager.instance.GetFreeVehicleInfo();
 
 				WPanelInterface TryBikeWnd = UIManagerT.Singleton.ShowWindow("TryBikeFreeWindowPanel");
 
 				TryBikeWnd.GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText(70),
-					Language.instance.GetText(100), Language.instance.GetText(97), tempVehicleCfg.id, TryFreeBkeState.Try);
+					Language.instance.GetText(100), Language.instance.GetText(97), freeVehicleCfg.id, TryFreeBkeState.Try);
 			},
 			(int fail) => {
 				PlayerData.instance.totalLevelFailedCount = 0;
@@ -165,7 +165,7 @@ public class UITryBikeFreeWnd : WWindow
             // Flag set before the purchase starts, so the purchase result can be linked to this
             // offer.
             PlayerData.instance.BuyFreeBike = true;
-            IapManager.instance.InPurchasing(_curVehicleIapInof);
+            IapManager.instance.InPurchasing(_curVehicleIapInfo);
         }
     }
 

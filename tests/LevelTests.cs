@@ -322,7 +322,7 @@ public class LevelTests : GameTest
         Assert.True(Shown("PayBackWindowPanel"));
         w = TryBike(TryFreeBkeState.Buy);
         Data.totalLevelFailedCount = 2;
-        typeof(UITryBikeFreeWnd).GetField("leftTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, DateTime.Now);
+        typeof(UITryBikeFreeWnd).GetField("endTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, DateTime.Now);
         EngineLoop.Step();
         Assert.False(w.gameObject.activeSelf);
         Assert.Equal(0, Data.totalLevelFailedCount);
