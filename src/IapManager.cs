@@ -18,9 +18,9 @@ public class IapManager : MonoBehaviour
     public const int Lowdiamond = 10;
     private static IapManager _instance;
     public List<IapInfo> _iapInfoList = new List<IapInfo>();
-    private bool _recoving;
-    private string _curRecoveSKU = string.Empty;
-    private int _buyItmeId;
+    private bool _recovering;
+    private string _curRecoverSKU = string.Empty;
+    private int _buyItemId;
     private string _buyItemName = string.Empty;
     public static IapManager instance { get { return _instance; } }
     public List<IapInfo> iapInfoList { get { return _iapInfoList; } set { _iapInfoList = value; } }
@@ -41,14 +41,14 @@ public class IapManager : MonoBehaviour
         AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += AndroidInAppPurchaseManager_ActionRetrieveProducsFinished;
     }
 
-    private void AndroidInAppPurchaseManager_ActionRetrieveProducsFinished(BillingResult obj)
+    private void AndroidInAppPurchaseManager_ActionRetrieveProducsFinished(BillingResult result)
     {
-        _recoving = false;
+        _recovering = false;
         Debug.Log("Retrieve!");
-        if (!String.IsNullOrEmpty(_curRecoveSKU))
+        if (!String.IsNullOrEmpty(_curRecoverSKU))
         {
-            Debug.Log("Retrieve SKU:" + _curRecoveSKU);
-            AndroidInAppPurchaseManager.Client.Consume(_curRecoveSKU);
+            Debug.Log("Retrieve SKU:" + _curRecoverSKU);
+            AndroidInAppPurchaseManager.Client.Consume(_curRecoverSKU);
         }
     }
 
@@ -56,39 +56,39 @@ public class IapManager : MonoBehaviour
     {
         if (result.IsSuccess)
         {
-            _recoving = false;
+            _recovering = false;
             OnProcessingPurchasedProduct(result.Purchase);
         }
         else
         {
             if (result.Response == BillingResponse.ItemAlreadyOwned)
             {
-                RecovePurchase(result.Purchase.SKU);
+                RecoverPurchase(result.Purchase.SKU);
                 Debug.Log("couseme sku:" + result.Purchase.SKU);
             }
             else
             {
-                _recoving = false;
-                instance.InPurchasCallBack(_buyItmeId, true);
+                _recovering = false;
+                instance.InPurchasCallBack(_buyItemId, true);
             }
         }
         Debug.Log("Purchased Response: " + result.Response.ToString() + " " + result.Message);
     }
-    private void RecovePurchase(string sku)
+    private void RecoverPurchase(string sku)
     {
-        if (_recoving)
+        if (_recovering)
             return;
-        _recoving = true;
-        _curRecoveSKU = sku;
+        _recovering = true;
+        _curRecoverSKU = sku;
         AndroidInAppPurchaseManager.Client.RetrieveProducDetails();
     }
     private void OnProcessingPurchasedProduct(GooglePurchaseTemplate purchase)
     {
         AndroidInAppPurchaseManager.Client.Consume(purchase.SKU);
     }
-    private void OnBillingConnected(BillingResult obj)
+    private void OnBillingConnected(BillingResult result)
     {
-        if (obj.IsSuccess)
+        if (result.IsSuccess)
         {
             Debug.Log("Connected");
             if (!String.IsNullOrEmpty(_buyItemName))
@@ -106,7 +106,7 @@ public class IapManager : MonoBehaviour
     {
         if (result.IsSuccess)
         {
-            InPurchasCallBack(_buyItmeId);
+            InPurchasCallBack(_buyItemId);
 
         }
         else
@@ -116,11 +116,11 @@ public class IapManager : MonoBehaviour
     }
     
 
-    public IapInfo GetIapInfoFromID(int ipaID)
+    public IapInfo GetIapInfoFromID(int iapID)
     {
         foreach(IapInfo info in _iapInfoList)
         {
-            if (info.id == ipaID)
+            if (info.id == iapID)
                 return info;
         }
         return null;
@@ -218,14 +218,14 @@ public class IapManager : MonoBehaviour
 
     public IapInfo GetGoldPackageIapInfo()
     {
-        int bestVehcilID = VehicleManager.instance.GetBestBikeOfBoughtID();
-        VehicleInfo  bikeBaseInfo = PlayerData.instance.GetBoughtVehicle(bestVehcilID);
+        int bestVehicleID = VehicleManager.instance.GetBestBikeOfBoughtID();
+        VehicleInfo  bikeBaseInfo = PlayerData.instance.GetBoughtVehicle(bestVehicleID);
         int needMore = 0;
         
-        if(bestVehcilID== VehicleManager.instance._vehicleInfos.Count)
+        if(bestVehicleID== VehicleManager.instance._vehicleInfos.Count)
         {
             int curLevel = bikeBaseInfo.attrLevel[0];
-            VehicleLevelUpInfo info = VehicleManager.instance.GetLevelUpInfo(bestVehcilID,(curLevel+1));
+            VehicleLevelUpInfo info = VehicleManager.instance.GetLevelUpInfo(bestVehicleID,(curLevel+1));
             if(info!=null)
             {
                 if (PlayerData.instance.gold < info.consumeGold[0])
@@ -237,7 +237,7 @@ public class IapManager : MonoBehaviour
         }
         else
         {
-            VehicleCfgInfo nextBikeInfo =VehicleManager.instance.GetVehicleInfo(bestVehcilID+1);
+            VehicleCfgInfo nextBikeInfo =VehicleManager.instance.GetVehicleInfo(bestVehicleID+1);
             if (PlayerData.instance.gold < nextBikeInfo.gold)
             {
                 needMore = nextBikeInfo.gold - PlayerData.instance.gold;
@@ -349,13 +349,13 @@ public class IapManager : MonoBehaviour
         {
             AndroidInAppPurchaseManager.Client.Connect();
             _buyItemName = itemName;
-            _buyItmeId = itemId;
+            _buyItemId = itemId;
         }
         else
         {
             _buyItemName = string.Empty;
             AndroidInAppPurchaseManager.Client.Purchase(itemName);
-            _buyItmeId = itemId;
+            _buyItemId = itemId;
         }
 
     }
@@ -570,7 +570,7 @@ public class IapManager : MonoBehaviour
         }
         else
         {
-            _buyItmeId = 0;
+            _buyItemId = 0;
             IapInfo info = GetIapInfoFromID(infoID);
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters["Result"] = "Success";
@@ -619,8 +619,8 @@ public class IapManager : MonoBehaviour
                 {
                     AdManager.instance.curAd.Buy(bike.name, 1, bike.gold);
                     PlayerData.instance.Buy(bike);
-                    int dillyBikeId = DailyPrizeManager.instance.GetItemWithID(3).gold;
-                    if (dillyBikeId == bike.id)
+                    int dailyBikeId = DailyPrizeManager.instance.GetItemWithID(3).gold;
+                    if (dailyBikeId == bike.id)
                     {
                         PlayerData.instance.buyDailyBike = true;
 
@@ -688,8 +688,8 @@ public class IapManager : MonoBehaviour
             if ((infoID == noviceID || infoID >= 31 || infoID==liuyiId) )
             {
                 PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(info.bikeid));
-                int dillyBikeId = DailyPrizeManager.instance.GetItemWithID(3).gold;
-                if (dillyBikeId == VehicleManager.instance.GetVehicleInfo(info.bikeid).id)
+                int dailyBikeId = DailyPrizeManager.instance.GetItemWithID(3).gold;
+                if (dailyBikeId == VehicleManager.instance.GetVehicleInfo(info.bikeid).id)
                 {
                     PlayerData.instance.buyDailyBike = true;
 

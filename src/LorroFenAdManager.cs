@@ -7,23 +7,23 @@ using UnityEngine;
 public class LorroFenAdManager : MonoBehaviour {
 	private static readonly System.Object _lock = new System.Object();
 	
-	private static LorroFenAdManager _instace;
+	private static LorroFenAdManager _instance;
 	/// <summary>
 	/// Created lazily on first access and kept across scene loads by DontDestroyOnLoad, so later
 	/// accesses reuse it.
 	/// </summary>
 	public static LorroFenAdManager Instance{
 		get{
-			if(null == _instace){
+			if(null == _instance){
 				lock(_lock){
 					// Creating a GameObject must happen on Unity's main thread, so the first
 					// access has to come from there.
 					GameObject go = new GameObject("(SingleTon)LorroFenAdManager");
-					_instace = go.AddComponent<LorroFenAdManager>();
+					_instance = go.AddComponent<LorroFenAdManager>();
 					DontDestroyOnLoad(go);
 				}
 			}
-			return _instace;
+			return _instance;
 		}
 	}
 

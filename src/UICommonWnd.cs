@@ -50,10 +50,10 @@ public class UICommonWnd : WWindow
         }
     }
 
-    public void ShowPayBack(bool payScus, System.Action doSth)
+    public void ShowPayBack(bool paySuccess, System.Action doSth)
     {
         gameObject.SetActive(true);
-        if (payScus)
+        if (paySuccess)
         {
             txtPaySucss.gameObject.SetActive(true);
             txtPayFail.gameObject.SetActive(false);
@@ -105,13 +105,13 @@ public class UICommonWnd : WWindow
         onClose = doExit;
 
     }
-    public void ShowBuyCash(string price, string gold, System.Action doPlay, System.Action doExit)
+    public void ShowBuyCash(string price, string cash, System.Action doPlay, System.Action doExit)
     {
         gameObject.SetActive(true);
         objBuyCar.SetActive(false); objBuyGold.SetActive(false); objBuyCash.SetActive(true);
         txtBtn.text = price;
         // The cash amount is written into txtBuyCar, not txtCash.
-        txtBuyCar.text = gold;
+        txtBuyCar.text = cash;
         onSure = doPlay;
         onClose = doExit;
     }

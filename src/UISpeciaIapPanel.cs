@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class UISpeciaIapPanel : WWindow
 {
-    private IapInfo specailIapInfo;
+    private IapInfo specialIapInfo;
 
     public Text txtCoin;
 	public Text txtDiamond;
@@ -25,26 +25,26 @@ public class UISpeciaIapPanel : WWindow
 			PlayerData.instance.specailPackageTime = DateTime.Now.AddHours(24);
 		}
 
-        specailIapInfo = IapManager.instance.GetSpecailIapInfo();
+        specialIapInfo = IapManager.instance.GetSpecailIapInfo();
 
-        txtCoin.text = specailIapInfo.gold + string.Empty;
-        txtDiamond.text = specailIapInfo.diamond + string.Empty;
-        txtPrice.text = "￥ " + specailIapInfo.price;
+        txtCoin.text = specialIapInfo.gold + string.Empty;
+        txtDiamond.text = specialIapInfo.diamond + string.Empty;
+        txtPrice.text = "￥ " + specialIapInfo.price;
 
-        txtoldPrice.text = "￥ " + specailIapInfo.oldPrice;
+        txtoldPrice.text = "￥ " + specialIapInfo.oldPrice;
 	}
 
 	void FixedUpdate()
 	{
 		// Checked every physics step; once the time runs out or the pack is gone, the offer is
 		// hidden and rescheduled.
-		var disT = PlayerData.instance.specailPackageTime - DateTime.Now;
+		var timeLeft = PlayerData.instance.specailPackageTime - DateTime.Now;
 
-		if (disT.TotalSeconds > 0 && PlayerData.instance.haveSpecailPackage)
+		if (timeLeft.TotalSeconds > 0 && PlayerData.instance.haveSpecailPackage)
 		{
 			// Hours are total hours, so a window over a day shows values like 30 rather than
 			// wrapping.
-			txtTime.text = ((int)disT.TotalHours).ToString().PadLeft(2,'0') + " : " + disT.Minutes.ToString().PadLeft(2,'0') + " : " + disT.Seconds.ToString().PadLeft(2,'0');
+			txtTime.text = ((int)timeLeft.TotalHours).ToString().PadLeft(2,'0') + " : " + timeLeft.Minutes.ToString().PadLeft(2,'0') + " : " + timeLeft.Seconds.ToString().PadLeft(2,'0');
 		}
 		else
 		{
@@ -62,7 +62,7 @@ public class UISpeciaIapPanel : WWindow
 	public void OnClose()
 	{
 		SoundManger.instance.PlayClickSound();
-        IapManager.instance.GAPackage(specailIapInfo.id, "Close", "Player");
+        IapManager.instance.GAPackage(specialIapInfo.id, "Close", "Player");
         AdManager.instance.ShowInterstitial(PlayerData.instance.noAds, AlneNorAd.PAGE_MAIN, 0, 6, null, null);        
         OnSetActiveFalse();
 	}
@@ -70,7 +70,7 @@ public class UISpeciaIapPanel : WWindow
 	public void Buy()
 	{
 		SoundManger.instance.PlayClickSound();        
-        IapManager.instance.InPurchasing(specailIapInfo);
+        IapManager.instance.InPurchasing(specialIapInfo);
 	}
 
     public void OnSetActiveFalse()
