@@ -24,7 +24,7 @@ public class LuckyTurnPanel : MonoBehaviour {
 	private float _endAngle = 0;       //自动转几圈 + 还要多加的角度
 	private float _tmpAngle = 0;       //用于记录从保存点转动的角度
 	private float _time = 0;           //通用计时器
-	private readonly float AcceleateTime = 1; //达到当前速度所消耗的时间
+	private readonly float AccelerateTime = 1; //达到当前速度所消耗的时间
 	private float _factor = 0;         //当前速度系数
 	private float _minTime = 5;    //最少转动时间，到时候随机停在某个点
 	private RewardType _rewardType;
@@ -130,8 +130,8 @@ public class LuckyTurnPanel : MonoBehaviour {
 		} else {
 			//速度曲线算法为 转速 = _time / heatDuration， 表面意思 转速（转动的速度）会随着运行时间（_time）的延长而增大，
 			//同时因为 _time > heatDuration 会被重置为 heatDuration，最后呈现的效果是 变速的转动 => 静止 ，注意 这是速度曲线，不是转速
-			_factor = _time / AcceleateTime;
-			// Capping the factor makes the speed ramp from 0 to velocity over AcceleateTime (1 s)
+			_factor = _time / AccelerateTime;
+			// Capping the factor makes the speed ramp from 0 to velocity over AccelerateTime (1 s)
 			// and then hold. Both Start and Prepared keep spinning here; after _minTime in
 			// Prepared, Update moves to End and eases to EndAngle.
 			_factor = _factor > 1 ? 1 : _factor;
@@ -190,23 +190,23 @@ public class LuckyTurnPanel : MonoBehaviour {
 		
 	}
 	private void GetEndAngle(){
-		// The upper bound is exclusive, so num is 1..100. The bands are 1%, 19%, 21%, 29% and 30%.
-		int num = Random.Range (1, 101);
-		if(0< num &&num <=1){
+		// The upper bound is exclusive, so roll is 1..100. The bands are 1%, 19%, 21%, 29% and 30%.
+		int roll = Random.Range (1, 101);
+		if(0< roll &&roll <=1){
 			EndAngle = 126;
-		}else if(1< num &&num <=20){
+		}else if(1< roll &&roll <=20){
 			EndAngle = 90;
 			Coins = 800;
 			_rewardType = RewardType.coins;
-		}else if(20< num &&num <=41){
+		}else if(20< roll &&roll <=41){
 			EndAngle = 235;
 			USCoins = 2;
 			_rewardType = RewardType.UScoins;
-		}else if(41< num &&num <=70){
+		}else if(41< roll &&roll <=70){
 			EndAngle = 163;
 			Coins = 400;
 			_rewardType = RewardType.coins;
-		}else if(70< num &&num <=100){
+		}else if(70< roll &&roll <=100){
 			EndAngle = 18;
 			USCoins = 1;
 			_rewardType = RewardType.UScoins;

@@ -143,13 +143,13 @@ public class UISettlement : MonoBehaviour
 		// before it is saved to stats.
 		double dis = Math.Round(distance,2);
 		txtScore.text = (int)score + "";
-		int scoreCoin = (int)(score*0.4);
+		int scoreExp = (int)(score*0.4);
 		txtDistance.text = dis + " 千米";
 		int disGold = (int)(dis * distance_coefficient);
 		txtOvertake.text = totalOvertake + "";
 		int overGold = (int)(totalOvertake * overtake_coefficient);
 		txtHighSpeed.text = Math.Round(totalSpeedtime,1) + " 秒";
-		int hightGold = (int)(totalSpeedtime * highSpeed_coefficient);
+		int highGold = (int)(totalSpeedtime * highSpeed_coefficient);
 		txtOpposite.text = Math.Round(totalOppositeTime,1) + " 秒";
 		int oppoGold = (int)(totalOppositeTime * oppositeDirection_coefficient);
 		//missinon
@@ -163,13 +163,13 @@ public class UISettlement : MonoBehaviour
 		gameObject.SetActive(true);
 		LevelType type = LevelManager.instance.curLevel.levelType;
 		
-		bool canShowGuideLuckyPanel = false;
+		bool showsLevelUpPanel = false;
 
 		// 等级升级
 		int curLevel = PlayerExpManager.instance.GetPlayerLever();
 		// Experience gained is 40% of the score, truncated (score 1000 gives 400 exp). The level
 		// is read before and after the gain to detect a level-up.
-		PlayerData.instance.playerExp += scoreCoin;
+		PlayerData.instance.playerExp += scoreExp;
 		int newLevel = PlayerExpManager.instance.GetPlayerLever();		
 		if(newLevel > curLevel)
 		{
@@ -178,7 +178,7 @@ public class UISettlement : MonoBehaviour
 			if(PlayerData.instance.GetLastUnlockLevel() != LevelManager.instance.curLevel.group 
 				|| LevelManager.instance.curLevel.group != 3)
 			{
-				canShowGuideLuckyPanel = true;		
+				showsLevelUpPanel = true;		
 				StartCoroutine(ShowLevelUPPanel());
 			}
 		}
@@ -191,7 +191,7 @@ public class UISettlement : MonoBehaviour
 				// before display and before totalGold is summed.
 				disGold *= 2;
 				overGold *= 2;
-				hightGold *= 2;
+				highGold *= 2;
 				oppoGold *= 2;
 			}
 
@@ -330,7 +330,7 @@ public class UISettlement : MonoBehaviour
 					txtMission.text = "×";
 
 					// When a level-up panel is coming, the failure prompts are all skipped.
-					if(!canShowGuideLuckyPanel)
+					if(!showsLevelUpPanel)
 					{
 						// 失败立即出提示升级
 						if(PlayerData.instance.noviceIap && !PlayerData.instance.firstOnLevelFailed)
@@ -437,11 +437,11 @@ public class UISettlement : MonoBehaviour
 
 		txtDisGold.text = disGold + string.Empty;
 		txtOverGold.text = overGold + string.Empty;
-		txtHighGold.text = hightGold + string.Empty;
+		txtHighGold.text = highGold + string.Empty;
 		txtOppoGold.text = oppoGold + string.Empty;
 		txtMissionGold.text = missionGold + string.Empty;
 
-		totalGold = disGold + overGold + hightGold + oppoGold + missionGold;
+		totalGold = disGold + overGold + highGold + oppoGold + missionGold;
 		tempGold = totalGold;
 		txtTotalGold.text = totalGold + string.Empty;
 
@@ -486,7 +486,7 @@ public class UISettlement : MonoBehaviour
 		bool hasShowRate = false;
 		if(PlayerData.instance.canRate && win && AdManager.instance.curAd.CanShowMarket() 
 			&& LevelManager.instance.curLevel.group >= 4
-			&& !canShowGuideLuckyPanel
+			&& !showsLevelUpPanel
 			&& !showFailedOrWin)
 		{
 			hasShowRate = true;
@@ -498,7 +498,7 @@ public class UISettlement : MonoBehaviour
 		if(!hasShowRate && win 
 			&& type != LevelType.Endless && type != LevelType.TimeTrial 
 			&& LevelManager.instance.curLevel.group > 10 
-			&& !canShowGuideLuckyPanel
+			&& !showsLevelUpPanel
 			&& !showFailedOrWin)
 		{
 			// The streak counts qualifying wins beyond group 10. From 3 on, rewards are withheld
@@ -648,20 +648,20 @@ public class UISettlement : MonoBehaviour
 		yield return new WaitForSeconds(3f);
 		// The reward for the new player level is granted when the panel appears, 3 seconds after
 		// Show, not when it is closed.
-		PlayerExpInfo tempInfo = PlayerExpManager.instance.GetPlayerExpInfoWithLevel(PlayerExpManager.instance.GetPlayerLever());
-		if(tempInfo != null)
+		PlayerExpInfo expInfo = PlayerExpManager.instance.GetPlayerExpInfoWithLevel(PlayerExpManager.instance.GetPlayerLever());
+		if(expInfo != null)
 		{
 			HUD.instance.ControlBGisActive(true);
 			levelupPanel.MoveIn(0.1f);
-			txtLevelupGold.text = tempInfo.gold + string.Empty;
-			txtLevelupDiamond.text = tempInfo.diamond + string.Empty;
+			txtLevelupGold.text = expInfo.gold + string.Empty;
+			txtLevelupDiamond.text = expInfo.diamond + string.Empty;
 			txtLevelupLevel.text = Language.instance.GetText((int)LanguageId.UPGRADELog) + "  " + PlayerExpManager.instance.GetPlayerLever() + " !";
 
 			// give reward
-			PlayerData.instance.gold += tempInfo.gold;
-			PlayerData.instance.diamond += tempInfo.diamond;
-			PlayerData.instance.totalGold += tempInfo.gold;
-			PlayerData.instance.totalDiamond += tempInfo.diamond;
+			PlayerData.instance.gold += expInfo.gold;
+			PlayerData.instance.diamond += expInfo.diamond;
+			PlayerData.instance.totalGold += expInfo.gold;
+			PlayerData.instance.totalDiamond += expInfo.diamond;
 		}
 	}
 	/*
@@ -671,14 +671,14 @@ public class UISettlement : MonoBehaviour
 	{
 		HUD.instance.ControlBGisActive(false);
 		levelupPanel.MoveOut(0f);
-		VehicleCfgInfo tempInfo = VehicleManager.instance.GetVehicleInfoWithPlayerExp();
+		VehicleCfgInfo unlockedVehicle = VehicleManager.instance.GetVehicleInfoWithPlayerExp();
 		// The vehicle tied to the player level is shown only if it is not owned yet.
-		if(tempInfo != null && PlayerData.instance.GetBoughtVehicle(tempInfo.id) == null)
+		if(unlockedVehicle != null && PlayerData.instance.GetBoughtVehicle(unlockedVehicle.id) == null)
 		{
 			// The window is opened with no arguments; the bike is chosen through ShowCar
 			// afterwards.
-			WPanelInterface tempPanelScript = TSingleton<UIManagerT>.Singleton.ShowWindow("ShowBike", new UnityEngine.Object[0]);
-			tempPanelScript.GetGameObject().GetComponent<UIShowBikeWnd>().ShowCar(tempInfo.id,true);
+			WPanelInterface showBikeWnd = TSingleton<UIManagerT>.Singleton.ShowWindow("ShowBike", new UnityEngine.Object[0]);
+			showBikeWnd.GetGameObject().GetComponent<UIShowBikeWnd>().ShowCar(unlockedVehicle.id,true);
 		}
 	}
 
@@ -708,8 +708,8 @@ public class UISettlement : MonoBehaviour
 
 	private IEnumerator ShowDoubleCoin()
 	{
-		int tempTest = tempGold;
-		while(tempTest != totalGold)
+		int shownGold = tempGold;
+		while(shownGold != totalGold)
 		{
 			SoundManger.instance.PlayCoinCount(true);
 			// Counts the displayed total from tempGold up to totalGold. When the gap is larger
@@ -718,13 +718,13 @@ public class UISettlement : MonoBehaviour
 			// steps by 1 per frame. MoveTowards never passes the target, so the loop always ends.
 			if (totalGold - tempGold > (1 / Time.deltaTime))
 			{
-				tempTest = (int)Mathf.MoveTowards(tempTest, totalGold, (totalGold - tempGold) * Time.deltaTime);
+				shownGold = (int)Mathf.MoveTowards(shownGold, totalGold, (totalGold - tempGold) * Time.deltaTime);
 			}
 			else
 			{
-				tempTest = (int)Mathf.MoveTowards(tempTest, totalGold, 1);
+				shownGold = (int)Mathf.MoveTowards(shownGold, totalGold, 1);
 			}
-			txtTotalGold.text = tempTest + string.Empty;
+			txtTotalGold.text = shownGold + string.Empty;
 			yield return new WaitForSeconds(Time.deltaTime);
 		}
 		SoundManger.instance.PlayCoinCount(false);
@@ -802,7 +802,7 @@ public class UISettlement : MonoBehaviour
 		IapManager.instance.GAPackage(IapManager.noviceID, "Open");
 	}
 
-	private IEnumerator ShowSpecilPackage()
+	private IEnumerator ShowSpecialPackage()
 	{
 		yield return new WaitForSeconds(3f);
 		PlayerData.instance.haveSpecailPackage = true;
@@ -818,8 +818,8 @@ public class UISettlement : MonoBehaviour
 	{
 		yield return new WaitForSeconds(3f);
 		VehicleCfgInfo freeInfo = VehicleManager.instance.GetFreeVehicleInfo();
-		WPanelInterface tempTBObj = TSingleton<UIManagerT>.Singleton.ShowWindow("TryBikeFreeWindowPanel", new UnityEngine.Object[0]);
-		tempTBObj.GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText((int)LanguageId.FIRSTPASSNEWBIKE),
+		WPanelInterface tryBikeWnd = TSingleton<UIManagerT>.Singleton.ShowWindow("TryBikeFreeWindowPanel", new UnityEngine.Object[0]);
+		tryBikeWnd.GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText((int)LanguageId.FIRSTPASSNEWBIKE),
 			Language.instance.GetText((int)LanguageId.UNLOCKBRANDNEWBIKENOW),
 			Language.instance.GetText((int)LanguageId.YUNBUTRYITOUT),
 			freeInfo.id,TryFreeBkeState.GiveUp);
@@ -868,8 +868,8 @@ public class UISettlement : MonoBehaviour
 	{
 		yield return new WaitForSeconds(3f);
 		VehicleCfgInfo freeInfo = VehicleManager.instance.GetFreeVehicleInfo();
-		WPanelInterface tempTBObj = TSingleton<UIManagerT>.Singleton.ShowWindow("TryBikeFreeWindowPanel", new UnityEngine.Object[0]);
-		tempTBObj.GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText((int)LanguageId.FIRSTPASSNEWBIKE2),
+		WPanelInterface tryBikeWnd = TSingleton<UIManagerT>.Singleton.ShowWindow("TryBikeFreeWindowPanel", new UnityEngine.Object[0]);
+		tryBikeWnd.GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText((int)LanguageId.FIRSTPASSNEWBIKE2),
 			Language.instance.GetText((int)LanguageId.YUNBUGIVEYOUAFREECAR),
 			Language.instance.GetText((int)LanguageId.TAKEIT),
 			freeInfo.id,TryFreeBkeState.Buy);
@@ -884,8 +884,8 @@ public class UISettlement : MonoBehaviour
 	private IEnumerator ShowDoubleRewards()
 	{
 		yield return new WaitForSeconds(3f);
-		WPanelInterface obj = TSingleton<UIManagerT>.Singleton.ShowWindow("DoubleAwardWindowPanel", new UnityEngine.Object[0]);
-		obj.GetGameObject().GetComponent<UICommonWnd>().ShowDoubleRewards(()=>{
+		WPanelInterface doubleAwardWnd = TSingleton<UIManagerT>.Singleton.ShowWindow("DoubleAwardWindowPanel", new UnityEngine.Object[0]);
+		doubleAwardWnd.GetGameObject().GetComponent<UICommonWnd>().ShowDoubleRewards(()=>{
 			// 打开视频
 			Dictionary<string, string> dict = new Dictionary<string, string>();
 			dict.Add("Temp", "DOUBLEREWARDS");
