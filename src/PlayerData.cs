@@ -54,7 +54,7 @@ public class PlayerData {
 	public static string LAST_LEVEL_TYPE_KEY = "LastLevelTypeKey";
 	private ObscuredInt _lastLevelType;
 
-	public static string SAVE_BUILD_COLD_KEY = "SaveBuildCodeKey";
+	public static string SAVE_BUILD_CODE_KEY = "SaveBuildCodeKey";
 	private ObscuredInt _saveBuildCode;
 
 	public static string LUCKY_MOTORID_KEY = "LuckyMotorIdKey";
@@ -87,7 +87,7 @@ public class PlayerData {
 	public static string TOTAL_OPEN_PAY_KEY = "TotalOpenPayKey";
 	private ObscuredInt _totalOpenPayKey;
 
-	public static string HAVA_SPECAIL_PACKAGE_KEY = "HaveSpecailPackageKey";
+	public static string HAVE_SPECAIL_PACKAGE_KEY = "HaveSpecailPackageKey";
 	private bool _haveSpecailPackage;
 
 	public static string FIRST_LUCKY_TASK_KEY = "FirstLuckyTaskKey";
@@ -211,7 +211,7 @@ public class PlayerData {
 	public bool guideLuckyToMain;
 
 	public static string CAN_RATE_KEY              = "CanRateKey";
-	private bool _canRage =true;
+	private bool _canRate =true;
 
 	public static string COMBO_WIN_COUNT_KEY       = "ComboWinCount";
 
@@ -383,8 +383,8 @@ public class PlayerData {
 			if(PlayerPrefs.HasKey(PlayerData.FIRST_START_TIME_KEY) == false){
 				// Random.Range with ints excludes the upper bound, so the first factor is 0 to 3.
 				// The result is 24, 36, 48 or 60 hours, for example (1 + 2) * 12 = 36.
-				int day=(UnityEngine.Random.Range(0, 4) +2 ) * 12;
-				instance.specailPackageTime =System.DateTime.Now.AddHours(day);
+				int hours=(UnityEngine.Random.Range(0, 4) +2 ) * 12;
+				instance.specailPackageTime =System.DateTime.Now.AddHours(hours);
 				instance.goldPackageTime =System.DateTime.Now;
 				// Back-dating by 24 hours makes the 24-hour check in CanGetFReeCoin pass on the
 				// very first session.
@@ -416,7 +416,7 @@ public class PlayerData {
 	public bool TryGetTryUseVehicleId(out int vehicleId){
 		List<VehicleCfgInfo> allVehicles = VehicleManager.instance._vehicleInfos;
 		vehicleId = -1;
-		bool allBought = false;
+		bool found = false;
 		if(_boughtVehicles.Count >0){
 			int maxid = _boughtVehicles [0].id;
 			for (int i = 0; i < _boughtVehicles.Count; i++) {
@@ -427,15 +427,15 @@ public class PlayerData {
 			allVehicles.Sort(new VehicleCfgInfo.SortById());
 			for(int i = 0; i < allVehicles.Count; i++){
 				if(maxid < allVehicles[i].id){
-					allBought = true;
+					found = true;
 					vehicleId = allVehicles [i].id;
 					break;
 				}
 			}
 		}else{
-			allBought=false;
+			found=false;
 		}
-		return allBought;
+		return found;
 	}
 
 	public System.DateTime specailPackageTime{
@@ -706,12 +706,12 @@ public class PlayerData {
 	}
 	public int saveBuildCode{
 		get{ 
-			_saveBuildCode = (PlayerPrefs.HasKey (PlayerData.SAVE_BUILD_COLD_KEY) ? PlayerPrefs.GetInt (PlayerData.SAVE_BUILD_COLD_KEY) : 0);
+			_saveBuildCode = (PlayerPrefs.HasKey (PlayerData.SAVE_BUILD_CODE_KEY) ? PlayerPrefs.GetInt (PlayerData.SAVE_BUILD_CODE_KEY) : 0);
 			return _saveBuildCode; 
 		}
 		set{ 
 			_saveBuildCode = value; 
-			PlayerPrefs.SetInt (PlayerData.SAVE_BUILD_COLD_KEY, _saveBuildCode); 
+			PlayerPrefs.SetInt (PlayerData.SAVE_BUILD_CODE_KEY, _saveBuildCode); 
 		}
 	}
 	public int luckyMotorId{
@@ -821,8 +821,8 @@ public class PlayerData {
 		}
 	}
 	public bool haveSpecailPackage{
-		get{ return (PlayerPrefs.HasKey(PlayerData.HAVA_SPECAIL_PACKAGE_KEY)? (PlayerPrefs.GetInt(PlayerData.HAVA_SPECAIL_PACKAGE_KEY) == 1? true : false ) : false);}
-		set{ PlayerPrefs.SetInt(PlayerData.HAVA_SPECAIL_PACKAGE_KEY, value? 1 : 0); }
+		get{ return (PlayerPrefs.HasKey(PlayerData.HAVE_SPECAIL_PACKAGE_KEY)? (PlayerPrefs.GetInt(PlayerData.HAVE_SPECAIL_PACKAGE_KEY) == 1? true : false ) : false);}
+		set{ PlayerPrefs.SetInt(PlayerData.HAVE_SPECAIL_PACKAGE_KEY, value? 1 : 0); }
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ public class UIFloatNumber : MonoBehaviour
     public float moveTime = 1;
     public iTween.EaseType moveEaseType;
     private float _delay;
-    private Vector3 _orjPos;
+    private Vector3 _originPos;
     private Vector3 moveUpVec = new Vector3(0, 100, 0);
     private Vector3 _outPos = Vector3.zero;
     private Transform _trans;
@@ -33,30 +33,30 @@ public class UIFloatNumber : MonoBehaviour
         // The position is set before reading localPosition, so the rise of 100 units starts from
         // startPos.
         rectTrans.anchoredPosition = startPos;
-        _orjPos = _trans.localPosition;
-        _outPos = _orjPos + moveUpVec;
+        _originPos = _trans.localPosition;
+        _outPos = _originPos + moveUpVec;
 
-        Hashtable _tweenArgs = new Hashtable();
-        _tweenArgs.Add("islocal", true);
-        _tweenArgs.Add("position", _outPos);
-        _tweenArgs.Add("delay", delay);
-        _tweenArgs.Add("time", moveTime);
-        _tweenArgs.Add("easetype", moveEaseType);
-        _tweenArgs.Add("oncompletetarget", gameObject);
-        _tweenArgs.Add("oncomplete", "OnMovingCompleted");
-        iTween.MoveTo(gameObject, _tweenArgs);
+        Hashtable moveArgs = new Hashtable();
+        moveArgs.Add("islocal", true);
+        moveArgs.Add("position", _outPos);
+        moveArgs.Add("delay", delay);
+        moveArgs.Add("time", moveTime);
+        moveArgs.Add("easetype", moveEaseType);
+        moveArgs.Add("oncompletetarget", gameObject);
+        moveArgs.Add("oncomplete", "OnMovingCompleted");
+        iTween.MoveTo(gameObject, moveArgs);
 
-        Hashtable _tweenAplha = new Hashtable();
-        _tweenAplha.Add("easetype", iTween.EaseType.linear);
-        _tweenAplha.Add("from", 1f);
-        _tweenAplha.Add("to", 0f);
-        _tweenAplha.Add("delay", 0.3f);
+        Hashtable alphaArgs = new Hashtable();
+        alphaArgs.Add("easetype", iTween.EaseType.linear);
+        alphaArgs.Add("from", 1f);
+        alphaArgs.Add("to", 0f);
+        alphaArgs.Add("delay", 0.3f);
         // Fading starts at 0.3 s and runs for moveTime-0.4 s, ending 0.1 s before the rise when
         // there is no move delay. moveTime must stay above 0.4.
-        _tweenAplha.Add("time", moveTime-0.4f); 
-        _tweenAplha.Add("onupdatetarget", gameObject);
-        _tweenAplha.Add("onupdate", "OnFade");
-        iTween.ValueTo(gameObject, _tweenAplha);
+        alphaArgs.Add("time", moveTime-0.4f); 
+        alphaArgs.Add("onupdatetarget", gameObject);
+        alphaArgs.Add("onupdate", "OnFade");
+        iTween.ValueTo(gameObject, alphaArgs);
     }
 
 

@@ -26,8 +26,8 @@ public class UIFloatNumberManager : MonoBehaviour
         o.transform.SetParent(gameObject.transform);
         o.transform.localPosition = Vector3.zero;
         o.transform.localScale = Vector3.one;
-        UIFloatNumber num = o.GetComponent<UIFloatNumber>();
-        num.Show(startPos, 0, content);
+        UIFloatNumber floatNumber = o.GetComponent<UIFloatNumber>();
+        floatNumber.Show(startPos, 0, content);
     }
 
     public void Init()

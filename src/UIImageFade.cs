@@ -17,15 +17,15 @@ public class UIImageFade : MonoBehaviour {
         if (startInvisible)
         {
             // Uses a near-instant tween to zero alpha so the image starts hidden but stays active.
-            Hashtable _tweenShowArg = new Hashtable();
-            _tweenShowArg.Add("delay", 0f);
-            _tweenShowArg.Add("time", 0.01f);
-            _tweenShowArg.Add("from", image.color.a);
-            _tweenShowArg.Add("to", 0f);
-            _tweenShowArg.Add("easetype", iTween.EaseType.easeInOutSine);
-            _tweenShowArg.Add("onupdatetarget", gameObject);
-            _tweenShowArg.Add("onupdate", "OnFade");
-            iTween.ValueTo(gameObject, _tweenShowArg);
+            Hashtable tweenArgs = new Hashtable();
+            tweenArgs.Add("delay", 0f);
+            tweenArgs.Add("time", 0.01f);
+            tweenArgs.Add("from", image.color.a);
+            tweenArgs.Add("to", 0f);
+            tweenArgs.Add("easetype", iTween.EaseType.easeInOutSine);
+            tweenArgs.Add("onupdatetarget", gameObject);
+            tweenArgs.Add("onupdate", "OnFade");
+            iTween.ValueTo(gameObject, tweenArgs);
         }
     }
 
@@ -45,15 +45,15 @@ public class UIImageFade : MonoBehaviour {
         }
         gameObject.SetActive(true);
 
-        Hashtable _tweenShowArg = new Hashtable();
-        _tweenShowArg.Add("delay", delay);
-        _tweenShowArg.Add("time", duration);
-        _tweenShowArg.Add("from", 0f );
-        _tweenShowArg.Add("to", 1f );
-        _tweenShowArg.Add("easetype", iTween.EaseType.easeInOutSine);
-        _tweenShowArg.Add("onupdatetarget", gameObject);
-        _tweenShowArg.Add("onupdate", "OnFade");
-        iTween.ValueTo(gameObject, _tweenShowArg);
+        Hashtable tweenArgs = new Hashtable();
+        tweenArgs.Add("delay", delay);
+        tweenArgs.Add("time", duration);
+        tweenArgs.Add("from", 0f );
+        tweenArgs.Add("to", 1f );
+        tweenArgs.Add("easetype", iTween.EaseType.easeInOutSine);
+        tweenArgs.Add("onupdatetarget", gameObject);
+        tweenArgs.Add("onupdate", "OnFade");
+        iTween.ValueTo(gameObject, tweenArgs);
     }
 
     /// <summary>
@@ -61,17 +61,17 @@ public class UIImageFade : MonoBehaviour {
     /// </summary>
     public void Hide(float delay = 0f)
     {
-        Hashtable _tweenShowArg = new Hashtable();
-        _tweenShowArg.Add("delay", delay);
-        _tweenShowArg.Add("time", duration);
-        _tweenShowArg.Add("from", 1f );
-        _tweenShowArg.Add("to", 0f );
-        _tweenShowArg.Add("easetype", iTween.EaseType.easeInOutSine);
-        _tweenShowArg.Add("onupdatetarget", gameObject);
-        _tweenShowArg.Add("onupdate", "OnFade");
-        _tweenShowArg.Add("oncomplete", "OnTweenCompleted");
-        _tweenShowArg.Add("oncompletetarget", gameObject);
-        iTween.ValueTo(gameObject, _tweenShowArg);
+        Hashtable tweenArgs = new Hashtable();
+        tweenArgs.Add("delay", delay);
+        tweenArgs.Add("time", duration);
+        tweenArgs.Add("from", 1f );
+        tweenArgs.Add("to", 0f );
+        tweenArgs.Add("easetype", iTween.EaseType.easeInOutSine);
+        tweenArgs.Add("onupdatetarget", gameObject);
+        tweenArgs.Add("onupdate", "OnFade");
+        tweenArgs.Add("oncomplete", "OnTweenCompleted");
+        tweenArgs.Add("oncompletetarget", gameObject);
+        iTween.ValueTo(gameObject, tweenArgs);
     }
 
     void OnTweenCompleted()

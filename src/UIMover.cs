@@ -29,7 +29,7 @@ public class UIMover : MonoBehaviour {
 
 	Transform trans;
 	Vector3 startPosition = Vector3.zero;
-	bool isInitialied;
+	bool isInitialized;
 	public ScreenOrientation screenOrientation;
 	public bool startOutside;
 	
@@ -54,7 +54,7 @@ public class UIMover : MonoBehaviour {
 		
 		// The rest position is captured on the first Update rather than in Start, so layout
 		// placement has already happened.
-		if(!isInitialied){
+		if(!isInitialized){
 			startPosition = trans.localPosition;
 			
 			// Begins offset off-screen by one slide distance on the chosen side.
@@ -76,7 +76,7 @@ public class UIMover : MonoBehaviour {
 				state = MenuItemMoveState.Outside;
 			}
 
-			isInitialied = true;
+			isInitialized = true;
 		}
 
 		// Each frame moves moveSpeed units per second toward the target, then snaps exactly onto

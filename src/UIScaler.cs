@@ -15,7 +15,7 @@ public class UIScaler : MonoBehaviour
 
     private bool _goOutWhenFinished;
 
-    Vector3 _orjPos;
+    Vector3 _originPos;
     Vector3 _outPos = new Vector3(5000f, 5000f, 0);
 
     public float scaleBig = 3f;
@@ -34,7 +34,7 @@ public class UIScaler : MonoBehaviour
         _trans = transform;
         // The starting position is kept so OnScaleStart can bring the panel back after it was
         // moved to _outPos.
-        _orjPos = _trans.localPosition;
+        _originPos = _trans.localPosition;
 
         if(startBig)
         {
@@ -85,17 +85,17 @@ public class UIScaler : MonoBehaviour
 
         if (att != AlphaTweenType.None)
         {
-            Hashtable cfgTable2 = new Hashtable();
-            cfgTable2.Add("easetype", iTween.EaseType.easeOutCirc);
+            Hashtable alphaCfgTable = new Hashtable();
+            alphaCfgTable.Add("easetype", iTween.EaseType.easeOutCirc);
             // Alpha runs 0 to 1 for ToOne and 1 to 0 otherwise; both tweens share the delay and
             // duration so scale and fade stay in sync.
-            cfgTable2.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
-            cfgTable2.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
-            cfgTable2.Add("delay", delay);
-            cfgTable2.Add("time", animationDuration);
-            cfgTable2.Add("onupdatetarget", gameObject);
-            cfgTable2.Add("onupdate", "OnFade");
-            iTween.ValueTo(gameObject, cfgTable2);
+            alphaCfgTable.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
+            alphaCfgTable.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
+            alphaCfgTable.Add("delay", delay);
+            alphaCfgTable.Add("time", animationDuration);
+            alphaCfgTable.Add("onupdatetarget", gameObject);
+            alphaCfgTable.Add("onupdate", "OnFade");
+            iTween.ValueTo(gameObject, alphaCfgTable);
         }
     }
 
@@ -127,15 +127,15 @@ public class UIScaler : MonoBehaviour
 
         if (att != AlphaTweenType.None)
         {
-            Hashtable cfgTable2 = new Hashtable();
-            cfgTable2.Add("easetype", iTween.EaseType.easeOutCirc);
-            cfgTable2.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
-            cfgTable2.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
-            cfgTable2.Add("delay", delay);
-            cfgTable2.Add("time", animationDuration);
-            cfgTable2.Add("onupdatetarget", gameObject);
-            cfgTable2.Add("onupdate", "OnFade");
-            iTween.ValueTo(gameObject, cfgTable2);
+            Hashtable alphaCfgTable = new Hashtable();
+            alphaCfgTable.Add("easetype", iTween.EaseType.easeOutCirc);
+            alphaCfgTable.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
+            alphaCfgTable.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
+            alphaCfgTable.Add("delay", delay);
+            alphaCfgTable.Add("time", animationDuration);
+            alphaCfgTable.Add("onupdatetarget", gameObject);
+            alphaCfgTable.Add("onupdate", "OnFade");
+            iTween.ValueTo(gameObject, alphaCfgTable);
         }
     }
 
@@ -163,6 +163,6 @@ public class UIScaler : MonoBehaviour
     IEnumerator OnScaleStart()
     {
         yield return new WaitForSeconds(this._delay);
-        _trans.localPosition = _orjPos;
+        _trans.localPosition = _originPos;
     }
 }

@@ -31,16 +31,16 @@ public class UISpread : MonoBehaviour {
 
 		if (att != AlphaTweenType.None)
 		{
-			Hashtable ValueTo = new Hashtable();
-			ValueTo.Add("easetype", iTween.EaseType.easeInSine);
+			Hashtable alphaCfgTable = new Hashtable();
+			alphaCfgTable.Add("easetype", iTween.EaseType.easeInSine);
 			// ToOne fades in from 0 to 1, any other non-None type fades out from 1 to 0.
-			ValueTo.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
-			ValueTo.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
-			ValueTo.Add("delay", delay);
-			ValueTo.Add("time", animationDuration);
-			ValueTo.Add("onupdatetarget", gameObject);
-			ValueTo.Add("onupdate", "OnFade");
-			iTween.ValueTo(gameObject, ValueTo);
+			alphaCfgTable.Add("from", att == AlphaTweenType.ToOne ? 0f : 1f);
+			alphaCfgTable.Add("to", att == AlphaTweenType.ToOne ? 1f : 0f);
+			alphaCfgTable.Add("delay", delay);
+			alphaCfgTable.Add("time", animationDuration);
+			alphaCfgTable.Add("onupdatetarget", gameObject);
+			alphaCfgTable.Add("onupdate", "OnFade");
+			iTween.ValueTo(gameObject, alphaCfgTable);
 		}
 	}	
 }

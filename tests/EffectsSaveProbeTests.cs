@@ -289,7 +289,7 @@ public class EffectsSaveProbeTests : GameTest
 	[Fact]
 	public void SaveFileOfBuildCode2LoadsWithoutMarksAndIsRewrittenWithThem()
 	{
-		PlayerPrefs.SetInt(PlayerData.SAVE_BUILD_COLD_KEY, 2);
+		PlayerPrefs.SetInt(PlayerData.SAVE_BUILD_CODE_KEY, 2);
 		using (BinaryWriter bw = new BinaryWriter(File.Create(Path.Combine(dataPath, "save.dat"))))
 		{
 			bw.Write(2); bw.Write(1); bw.Write(2);
